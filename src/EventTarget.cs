@@ -1,0 +1,7 @@
+using UnityEngine;
+using System;
+
+[System.Serializable]
+public enum EventTarget{
+    Self,Parent
+}

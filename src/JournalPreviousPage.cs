@@ -1,0 +1,16 @@
+using UnityEngine;
+
+public class JournalPreviousPage : MonoBehaviour
+{
+	public JournalScript Journal;
+
+	/// <summary>
+	/// Page turns are ignored while a picture is enlarged, so the page behind the overlay stays
+	/// put.
+	/// </summary>
+	private void On_SimpleTap(Gesture gesture){
+		if(!Journal.isExamining){
+			Journal.PreviousPage();
+		}
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Whether an animation restarts or reverses at its end.
+/// </summary>
+public enum LoopType{
+    loop,
+    pingPong
+}

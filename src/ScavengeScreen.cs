@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class ScavengeScreen : MonoBehaviour 
+{
+	void Start ()
+	{
+	}
+	
+	void Update () 
+	{
+		
+	}
+}

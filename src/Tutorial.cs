@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class Tutorial : MonoBehaviour 
+{
+	void Start() 
+	{
+	
+	}
+	
+	void Update() 
+	{
+	
+	}
+}

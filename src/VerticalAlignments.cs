@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// Vertical placement options: top, bottom or center.
+/// </summary>
+public enum VerticalAlignments
+{
+    Top,
+    Bottom,
+    Center,
+}

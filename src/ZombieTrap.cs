@@ -1,0 +1,47 @@
+using UnityEngine;
+
+public class ZombieTrap : MonoBehaviour 
+{
+	public bool verbose;
+	
+	internal bool gotZombie;
+	internal Zombie zombie;
+	
+	void AwarenessEntered(UnityEngine.Object other)
+	{
+		if(!gotZombie)
+		{
+			// Set before any checks, so only the first object that enters is taken, even if it is
+			// not trapped.
+			gotZombie = true;
+			Collider other2 = (Collider)other;
+			if(verbose) Debug.Log("Zombie Trap aware of "+(other2).gameObject.name);
+			zombie = other2.GetComponent<Zombie>();
+			// A zombie already locked onto something is taken only if that target is the player.
+			if(!zombie.HoldFocus)
+			{
+				TrapZombie();
+			}
+			else if(zombie.target == Player_Selrora.Instance.gameObject)
+			{
+				TrapZombie();
+			}
+		}
+	}
+	
+	void Update()
+	{
+		// If the zombie was not taken or has retargeted, the trap is freed to take another.
+		if(gotZombie && zombie.target != gameObject)
+		{
+			gotZombie = false;
+		}
+	}
+	
+	void TrapZombie()
+	{
+
+		zombie.target = gameObject;
+		zombie.HoldFocus = true;
+	}
+}
