@@ -1,0 +1,92 @@
+// Stand-in for UnityEngine.PlayerPrefs (Unity is not on these machines): keys kept in a file under
+// Application.persistentDataPath, written on every change as Unity writes them by quit time, so
+// they survive a restart.
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+
+namespace UnityEngine
+{
+	public static class PlayerPrefs
+	{
+		static Dictionary<string, string> values;
+		static string loadedFrom;
+		static int loadedGeneration;
+
+		static string FilePath { get { return Path.Combine(Application.persistentDataPath, "PlayerPrefs.txt"); } }
+
+		static Dictionary<string, string> Values
+		{
+			get
+			{
+				if (values == null || loadedFrom != FilePath || loadedGeneration != Host.generation)
+				{
+					values = PrefsFile.Read(FilePath);
+					loadedFrom = FilePath;
+					loadedGeneration = Host.generation;
+				}
+				return values;
+			}
+		}
+
+		static void Set(string key, string value) { Values[key] = value; Save(); }
+
+		public static bool HasKey(string key) { return Values.ContainsKey(key); }
+		public static void DeleteKey(string key) { Values.Remove(key); Save(); }
+		public static void DeleteAll() { Values.Clear(); Save(); }
+		public static void Save() { PrefsFile.Write(FilePath, Values); }
+
+		public static string GetString(string key) { return GetString(key, string.Empty); }
+		public static string GetString(string key, string defaultValue) { string v; return Values.TryGetValue(key, out v) ? v : defaultValue; }
+		public static void SetString(string key, string value) { Set(key, value); }
+		public static int GetInt(string key) { return GetInt(key, 0); }
+		public static int GetInt(string key, int defaultValue) { string v; return Values.TryGetValue(key, out v) ? int.Parse(v, CultureInfo.InvariantCulture) : defaultValue; }
+		public static void SetInt(string key, int value) { Set(key, value.ToString(CultureInfo.InvariantCulture)); }
+		public static float GetFloat(string key) { return GetFloat(key, 0f); }
+		public static float GetFloat(string key, float defaultValue) { string v; return Values.TryGetValue(key, out v) ? float.Parse(v, CultureInfo.InvariantCulture) : defaultValue; }
+		public static void SetFloat(string key, float value) { Set(key, value.ToString("R", CultureInfo.InvariantCulture)); }
+	}
+
+	/// <summary>A prefs file: one key and value a line, tab between, with tabs, newlines and backslashes escaped.</summary>
+	internal static class PrefsFile
+	{
+		internal static Dictionary<string, string> Read(string path)
+		{
+			Dictionary<string, string> result = new Dictionary<string, string>();
+			if (File.Exists(path))
+				foreach (string line in File.ReadAllLines(path))
+				{
+					int tab = line.IndexOf('\t');
+					if (tab > 0)
+						result[Unescape(line.Substring(0, tab))] = Unescape(line.Substring(tab + 1));
+				}
+			return result;
+		}
+
+		internal static void Write(string path, Dictionary<string, string> values)
+		{
+			List<string> lines = new List<string>();
+			foreach (KeyValuePair<string, string> pair in values)
+				lines.Add(Escape(pair.Key) + "\t" + Escape(pair.Value));
+			File.WriteAllLines(path, lines);
+		}
+
+		static string Escape(string s) { return s.Replace("\\", "\\\\").Replace("\t", "\\t").Replace("\n", "\\n").Replace("\r", "\\r"); }
+
+		static string Unescape(string s)
+		{
+			System.Text.StringBuilder b = new System.Text.StringBuilder();
+			for (int i = 0; i < s.Length; i++)
+			{
+				if (s[i] == '\\' && i + 1 < s.Length)
+				{
+					char c = s[++i];
+					b.Append(c == 't' ? '\t' : c == 'n' ? '\n' : c == 'r' ? '\r' : c);
+				}
+				else
+					b.Append(s[i]);
+			}
+			return b.ToString();
+		}
+	}
+}
