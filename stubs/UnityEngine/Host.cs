@@ -6,7 +6,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public static class Host
+	public static partial class Host
 	{
 		/// <summary>Host side: every line the game logged, oldest first.</summary>
 		public static List<string> log = new List<string>();
