@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using DopplerInteractive.TidyTileMapper.Utilities;
-using DopplerInteractive.TidyTileMapper.Serialization;
 
 /// <summary>
 /// A group of touching cells sharing one block type, with its bounding box kept current on every

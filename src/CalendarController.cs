@@ -357,7 +357,7 @@ public class CalendarController : MonoBehaviour {
         }
         
         if (verbose) Debug.Log ("Starting Truck!");
-        FindObjectOfType(typeof(TruckLocomotion)).SendMessage("StartTruck");
+        ((TruckLocomotion)FindObjectOfType(typeof(TruckLocomotion))).SendMessage("StartTruck");
     
     }
     

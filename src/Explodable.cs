@@ -12,7 +12,7 @@ public class Explodable : MonoBehaviour {
 		boom.CountDownTime = 0f;
 
 		// Destroyed right away, so a second Explode message cannot reach this object.
-		UnityEngine.Destroy(this.gameObject);
+		UnityEngine.Object.Destroy(this.gameObject);
 	}
 	
 }

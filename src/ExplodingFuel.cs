@@ -22,7 +22,7 @@ public class ExplodingFuel : MonoBehaviour {
 		Explosion boom = explodey.GetComponent<Explosion>();
 		boom.CountDownTime = 0f;
 
-		UnityEngine.Destroy(this.gameObject);
+		UnityEngine.Object.Destroy(this.gameObject);
 	}
 	
 	void StartedTouching(Collider other) {

@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections;
 
 public class HUD2DOverlay : MonoBehaviour {
+	public static HUD2DOverlay Instance { get { return Singleton<HUD2DOverlay>.Instance; } }
 
 	public bool verbose = false;
 	public UITexture texture;
@@ -51,7 +52,7 @@ public class HUD2DOverlay : MonoBehaviour {
 		label.enabled = visibleState;
 	}
 	
-	public void SetTextureColorTo(Color color, bool enable)
+	public void SetTextureColorTo(Color color, bool enable = true)
 	{
 		texture.color = color;
 		if(enable)
@@ -70,7 +71,7 @@ public class HUD2DOverlay : MonoBehaviour {
 	/// A caller callback goes in at index 0 so it runs before the cleanup that clears the list. The
 	/// disableAfter parameter is never read here.
 	/// </summary>
-	public void FadeTextureColorTo(Color color, float duration, bool disableAfter, MonoBehaviour callbackReceiver, string callbackMethod)
+	public void FadeTextureColorTo(Color color, float duration, bool disableAfter = true, MonoBehaviour callbackReceiver = null, string callbackMethod = null)
 	{
 		texture.enabled = true;
 		textureTween.duration = duration;

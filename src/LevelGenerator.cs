@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using Random = UnityEngine.Random;
-using ExExtensions;
 
 public class  LevelGenerator : MonoBehaviour
 {

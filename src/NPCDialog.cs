@@ -20,11 +20,11 @@ public class NPCDialog : TextDialog {
 		/// Each Say overload runs on the shared instance and yields until the line finishes.
 		/// Without waitForTouch, it defaults to true.
 		/// </summary>
-		public static IEnumerator Say(Character ch, string dialog, bool hideAfterwards) {
+		public static IEnumerator Say(Character ch, string dialog, bool hideAfterwards = false) {
 				yield return Singleton<NPCDialog>.Instance.StartCoroutine(Singleton<NPCDialog>.Instance.SayDialog(ch.gameObject, ch.CharacterName, dialog, hideAfterwards, true));
 		}
 	
-		public static IEnumerator Say(GameObject go, string name, string dialog, bool hideAfterwards) {
+		public static IEnumerator Say(GameObject go, string name, string dialog, bool hideAfterwards = false) {
 				yield return Singleton<NPCDialog>.Instance.StartCoroutine(Singleton<NPCDialog>.Instance.SayDialog (go, name, dialog, hideAfterwards, true));
 		}
 	

@@ -166,12 +166,12 @@ public class PlayerDialog : TextDialog {
 		}
 
 	
-	static public IEnumerator Ask (string[] answers, bool hideAfterwards) {
+	static public IEnumerator Ask (string[] answers, bool hideAfterwards = true) {
 			yield return Singleton<PlayerDialog>.Instance.StartCoroutine(Singleton<PlayerDialog>.Instance.AskDialog(answers,  hideAfterwards));
 	}
 	
 	
-	static public IEnumerator Say(string dialog, bool hideAfterwards) {
+	static public IEnumerator Say(string dialog, bool hideAfterwards = true) {
 		yield return Singleton<PlayerDialog>.Instance.StartCoroutine(Singleton<PlayerDialog>.Instance.SayDialog(Player_Selrora.Instance.gameObject, PlayerInfo.Name, dialog, hideAfterwards, true));
 		}
 	

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Rainmaker;
 
 /// <summary>
 /// Physics-driven mover: FixedUpdate turns and pushes the rigidbody toward Destination while the

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using DopplerInteractive.TidyTileMapper.Utilities;
-using DopplerInteractive.TidyTileMapper.Serialization;
 
 /// <summary>
 /// Off-screen grid model of the level: a column-major list of columns holding ShadowBlocks, grouped

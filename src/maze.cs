@@ -1,7 +1,4 @@
 using UnityEngine;
-using TidyTileMapperInternal;
-using TidyTileMapper;
-using Jello;
 
 /// <summary>
 /// Counts solid cells in the (2R+1)x(2R+1) square around b; missing blocks count as solid, so R=1

@@ -1,6 +1,6 @@
-// Stand-in for UnityEngine.Resources, TextAsset, Texture and Texture2D (Unity is not on these
-// machines). Resources.Load returns what the host supplied for a path, else a file found under
-// Host.resourcesFolder: a picture becomes a Texture2D, a text file a TextAsset.
+// Stand-in for UnityEngine.Resources, TextAsset and Texture (Unity is not on these machines;
+// Texture2D is in Textures.cs). Resources.Load returns what the host supplied for a path, else a
+// file found under Host.resourcesFolder: a picture becomes a Texture2D, a text file a TextAsset.
 using System;
 using System.IO;
 using System.Linq;
@@ -48,25 +48,5 @@ namespace UnityEngine
 	{
 		public virtual int width { get; protected set; }
 		public virtual int height { get; protected set; }
-	}
-
-	public class Texture2D : Texture
-	{
-		public Texture2D(int width, int height)
-		{
-			this.width = width;
-			this.height = height;
-		}
-
-		/// <summary>A picture file: only its size is read (PNG header), the pixels are not decoded.</summary>
-		internal Texture2D(string file)
-		{
-			byte[] head = new byte[24];
-			using (FileStream s = File.OpenRead(file))
-				s.Read(head, 0, head.Length);
-			bool png = head[0] == 0x89 && head[1] == (byte)'P';
-			width = png ? head[16] << 24 | head[17] << 16 | head[18] << 8 | head[19] : 1;
-			height = png ? head[20] << 24 | head[21] << 16 | head[22] << 8 | head[23] : 1;
-		}
 	}
 }
