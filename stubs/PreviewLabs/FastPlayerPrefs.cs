@@ -2,7 +2,6 @@
 // under Application.persistentDataPath only on Flush, then read back on the next run.
 using System.Collections.Generic;
 using System.Globalization;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 
@@ -10,33 +9,17 @@ namespace PreviewLabs
 {
 	public static class FastPlayerPrefs
 	{
-		static Dictionary<string, string> values;
-		static string loadedFrom;
-		static int loadedGeneration;
+		static readonly PrefsFile file = new PrefsFile("FastPlayerPrefs.txt");
 		static readonly CultureInfo Invariant = CultureInfo.InvariantCulture;
 
-		static string FilePath { get { return Path.Combine(Application.persistentDataPath, "FastPlayerPrefs.txt"); } }
-
-		static Dictionary<string, string> Values
-		{
-			get
-			{
-				if (values == null || loadedFrom != FilePath || loadedGeneration != Host.generation)
-				{
-					values = PrefsFile.Read(FilePath);
-					loadedFrom = FilePath;
-					loadedGeneration = Host.generation;
-				}
-				return values;
-			}
-		}
+		static Dictionary<string, string> Values { get { return file.Values; } }
 
 		static string Get(string key) { string v; return Values.TryGetValue(key, out v) ? v : null; }
 
 		public static bool HasKey(string key) { return Values.ContainsKey(key); }
 		public static void DeleteKey(string key) { Values.Remove(key); }
 		public static void DeleteAll() { Values.Clear(); }
-		public static void Flush() { PrefsFile.Write(FilePath, Values); }
+		public static void Flush() { file.Write(); }
 
 		public static bool GetBool(string key) { return GetBool(key, false); }
 		public static bool GetBool(string key, bool defaultValue) { string v = Get(key); return v == null ? defaultValue : v == "True"; }

@@ -9,32 +9,16 @@ namespace UnityEngine
 {
 	public static class PlayerPrefs
 	{
-		static Dictionary<string, string> values;
-		static string loadedFrom;
-		static int loadedGeneration;
+		static readonly PrefsFile file = new PrefsFile("PlayerPrefs.txt");
 
-		static string FilePath { get { return Path.Combine(Application.persistentDataPath, "PlayerPrefs.txt"); } }
-
-		static Dictionary<string, string> Values
-		{
-			get
-			{
-				if (values == null || loadedFrom != FilePath || loadedGeneration != Host.generation)
-				{
-					values = PrefsFile.Read(FilePath);
-					loadedFrom = FilePath;
-					loadedGeneration = Host.generation;
-				}
-				return values;
-			}
-		}
+		static Dictionary<string, string> Values { get { return file.Values; } }
 
 		static void Set(string key, string value) { Values[key] = value; Save(); }
 
 		public static bool HasKey(string key) { return Values.ContainsKey(key); }
 		public static void DeleteKey(string key) { Values.Remove(key); Save(); }
 		public static void DeleteAll() { Values.Clear(); Save(); }
-		public static void Save() { PrefsFile.Write(FilePath, Values); }
+		public static void Save() { file.Write(); }
 
 		public static string GetString(string key) { return GetString(key, string.Empty); }
 		public static string GetString(string key, string defaultValue) { string v; return Values.TryGetValue(key, out v) ? v : defaultValue; }
@@ -47,28 +31,49 @@ namespace UnityEngine
 		public static void SetFloat(string key, float value) { Set(key, value.ToString("R", CultureInfo.InvariantCulture)); }
 	}
 
-	/// <summary>A prefs file: one key and value a line, tab between, with tabs, newlines and backslashes escaped.</summary>
-	internal static class PrefsFile
+	/// <summary>
+	/// A prefs file under Application.persistentDataPath: one key and value a line, tab between,
+	/// with tabs, newlines and backslashes escaped. Read again when the folder changes or the host
+	/// restarts.
+	/// </summary>
+	internal class PrefsFile
 	{
-		internal static Dictionary<string, string> Read(string path)
+		readonly string fileName;
+		Dictionary<string, string> values;
+		string loadedFrom;
+		int loadedGeneration;
+
+		internal PrefsFile(string fileName) { this.fileName = fileName; }
+
+		string FilePath { get { return Path.Combine(Application.persistentDataPath, fileName); } }
+
+		internal Dictionary<string, string> Values
 		{
-			Dictionary<string, string> result = new Dictionary<string, string>();
-			if (File.Exists(path))
-				foreach (string line in File.ReadAllLines(path))
+			get
+			{
+				if (values == null || loadedFrom != FilePath || loadedGeneration != Host.generation)
 				{
-					int tab = line.IndexOf('\t');
-					if (tab > 0)
-						result[Unescape(line.Substring(0, tab))] = Unescape(line.Substring(tab + 1));
+					values = new Dictionary<string, string>();
+					if (File.Exists(FilePath))
+						foreach (string line in File.ReadAllLines(FilePath))
+						{
+							int tab = line.IndexOf('\t');
+							if (tab > 0)
+								values[Unescape(line.Substring(0, tab))] = Unescape(line.Substring(tab + 1));
+						}
+					loadedFrom = FilePath;
+					loadedGeneration = Host.generation;
 				}
-			return result;
+				return values;
+			}
 		}
 
-		internal static void Write(string path, Dictionary<string, string> values)
+		internal void Write()
 		{
 			List<string> lines = new List<string>();
-			foreach (KeyValuePair<string, string> pair in values)
+			foreach (KeyValuePair<string, string> pair in Values)
 				lines.Add(Escape(pair.Key) + "\t" + Escape(pair.Value));
-			File.WriteAllLines(path, lines);
+			File.WriteAllLines(FilePath, lines);
 		}
 
 		static string Escape(string s) { return s.Replace("\\", "\\\\").Replace("\t", "\\t").Replace("\n", "\\n").Replace("\r", "\\r"); }
