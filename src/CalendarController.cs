@@ -112,7 +112,7 @@ public class CalendarController : MonoBehaviour {
         } else if (day >= 30) {
         
             // If it's over 30 days, they've failed the world. GAME OVER MAN!
-            StartCoroutine(Past30DaysEndGame());
+            yield return StartCoroutine(Past30DaysEndGame());
         
         } else {
  
@@ -123,7 +123,8 @@ public class CalendarController : MonoBehaviour {
  
             if (solriniaTouch.instance != null) solriniaTouch.instance.enable = false;
  
-            // Only the driving branch below calls UnPause.
+            // The driving branch below calls UnPause; a collection level is unpaused by the
+            // gatekeeper's walk-in, or on a restore at the gate by InitCollectionLevel.
             PauseSystem.Pause();
  
             if (Application.loadedLevelName.StartsWith("CollectionLevel")) {
@@ -389,6 +390,7 @@ public class CalendarController : MonoBehaviour {
             // the gate; otherwise the gatekeeper enters again and the player starts idle.
             if (!PlayerInfo.GateKeeperWalkedOff) {
                 GateKeeper.state = Gatekeeper.State.Scavenge_WaitByGate;
+                PauseSystem.UnPause();
                 Singleton<RailFollow>.Instance.enabled = true;
                 
                 Singleton<Player_Selrora>.Instance.transform.position = PlayerInfo.PlayerLocation;

@@ -15,10 +15,7 @@ public class Camp8_DeadCamper : MonoBehaviour
 	public TextAsset CampLeader8Dialogue;
 	DialogueSheetReader dialogue;
 	
-	/// <summary>
-	/// Static, so it carries between scene loads unless reset somewhere.
-	/// </summary>
-	public static State state = State.Lost;
+	public State state = State.Lost;
 	
 	void Start()
 	{

@@ -91,9 +91,8 @@ public class DrivingLevelGenerator : LevelGenerator
         {
             get
             {
-                // Last() throws on an empty list, so at least one piece must have been spawned on
-                // this rail before this is read.
-                DrivingLevelPiece prev = WorldPieces.Last();
+                // An empty rail has no last piece, so its first piece goes at the origin.
+                DrivingLevelPiece prev = WorldPieces.LastOrDefault();
                 if (prev != null)
                 {
                     return prev.transform.position + new Vector3(0, 0, (float)prev.RoadLength);

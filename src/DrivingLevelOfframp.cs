@@ -5,6 +5,6 @@ public class DrivingLevelOfframp : MonoBehaviour {
 	/// EasyTouch tap handler; any tap on this object loads the campsite scene.
 	/// </summary>
 	private void On_SimpleTap(Gesture gesture){
-		Application.LoadLevel("Campsite");
+		GameSkeleton.LoadScene("CampSite");
 	}
 }

@@ -40,16 +40,16 @@ public class DrivingLevelZombie : MonoBehaviour
 		rigidbody.AddRelativeForce(forwardForce);
 		rigidbody.AddTorque(torque);
 	}
-    void Crash(Collision collision)
+    void Crash()
     {
-        StartCoroutine("KnockBackDestroy", collision);
+        StartCoroutine("KnockBackDestroy");
     }
 
-    IEnumerator KnockBackDestroy(Collision collision)
+    IEnumerator KnockBackDestroy()
     {
-        // Pushes away from the collider that was hit, then waits a quarter second before the
-        // explosion and removal.
-        Vector3 playerPos = collision.contacts[0].thisCollider.transform.position;
+        // Pushes away from the truck, then waits a quarter second before the explosion and
+        // removal.
+        Vector3 playerPos = TruckLocomotion.instance.transform.position;
         rigidbody.AddForce((transform.position - playerPos).normalized * 5, ForceMode.VelocityChange);
         yield return new WaitForSeconds(0.25f);
         GameObject explodeGO = (GameObject)MonoBehaviour.Instantiate(explosionPrefab);

@@ -200,7 +200,7 @@ public class FailureScreen : MonoBehaviour
 		if(returnToMenuEnabled)
 		{
 			// Saves the name before ResetGameData clears the player data.
-			PreviewLabs.FastPlayerPrefs.SetString("LastName", PlayerInfo.Name);
+			PlayerPrefs.SetString("LastName", PlayerInfo.Name);
 			PlayerInfo.ResetGameData();
 			GameSkeleton.LoadScene("MainMenuScene");
 		}

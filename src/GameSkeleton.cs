@@ -163,9 +163,11 @@ public class GameSkeleton : MonoBehaviour {
 	
 	public static int CurrentSpawnSeed()
 	{
-		// The same name and camp always give the same seed on the same runtime, so a camp's spawns
-		// repeat.
-		int newSpawnSeed = (PlayerInfo.Name + PlayerInfo.CampSite.ToString()).GetHashCode();
+		// The same name and camp always give the same seed, so a camp's spawns repeat; the
+		// characters are hashed here because string.GetHashCode changes from run to run.
+		int newSpawnSeed = 0;
+		foreach(char c in PlayerInfo.Name + PlayerInfo.CampSite.ToString())
+			newSpawnSeed = newSpawnSeed * 31 + c;
 		return newSpawnSeed;
 	}
 	

@@ -27,6 +27,7 @@ public class HudPackMenuBttn : MonoBehaviour {
 				} else if (Application.loadedLevelName.StartsWith("CampSite"))       
 					PlayerInfo.ContinueLevel = "CampSite";
 	
+			PlayerInfo.Save();
 			GameSkeleton.LoadScene("MainMenuScene");
 		}
 }

@@ -8,7 +8,7 @@ public class NewGameButton : MonoBehaviour
 		// Keeps the previous player's name before the new game replaces it.
 		if(FastPlayerPrefs.HasKey("Name"))
 		{
-			FastPlayerPrefs.SetString("LastName", FastPlayerPrefs.GetString("Name"));
+			PlayerPrefs.SetString("LastName", FastPlayerPrefs.GetString("Name"));
 		}
 
 		GA.API.Design.NewEvent("NewGameButtonPressed");

@@ -809,6 +809,7 @@ public class Player_Selrora : Character, IPausable
 		journal.transform.position = rightArm.transform.position;
 		journal.transform.rotation = rightArm.transform.rotation;
 		journal.transform.parent = rightArm.transform;
+		anim.CrossFade("pickup_holdUp",0.2f);
 		yield return StartCoroutine(anim.WhilePlaying("pickup_holdUp",0.2f));
 
 		yield return new WaitForSeconds(GotPageSound.length * 0.5f);
@@ -817,6 +818,7 @@ public class Player_Selrora : Character, IPausable
 		// dismisses it.
 		yield return StartCoroutine(solriniaTouch.instance.WaitForTouch());
 
+		anim.CrossFade("pickup_holdDown",0.2f);
 		yield return StartCoroutine(anim.WhilePlaying("pickup_holdDown",0.2f));
 		
 		Destroy(journal);

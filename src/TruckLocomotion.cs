@@ -147,6 +147,7 @@ public class TruckLocomotion : MonoBehaviour, IPausable {
 	
 	void Update(){
 		if (started) {
+			velocity = rigidbody.velocity;
 			UpdateConfigurableJoint();
 			PlayScreeches();
 			truckAudioController.UpdateAudioLoops(Mathf.InverseLerp(0f, MaxGameplaySpeed, rigidbody.velocity.magnitude));

@@ -27,7 +27,7 @@ public class TruckStates : MonoBehaviour {
 	IEnumerator IdleState(){
 		anim.Stop();
 		while(state==State.Idle){
-			// Reads loco.velocity, which may be separate from the rigidbody's velocity.
+			// Reads loco.velocity, the truck's world velocity as of its last Update.
 			if(loco.velocity.z>0f){ state = State.Rolling; }
 			yield return 0;
 		}

@@ -24,7 +24,7 @@ public class Zombie : Character {
 	public State state;
 	public GameObject target;			// what the zombie walks after
 	public bool HoldFocus;				// keeps the current target when the player is noticed
-	public bool IsAlien;				// the strange zombie of the alien quest: tells the player when it notices him
+	public bool IsAlien;				// the strange zombie of the alien quest: tells the player when it notices him, gives its sample when shoved over
 
 	public float AttackDistance = 0.75f;	// flat distance at which it reaches and hurts the player
 	public float ConfusedTime = 3.0f;		// seconds it stays confused
@@ -148,13 +148,18 @@ public class Zombie : Character {
 	}
 
 	/// <summary>
-	/// Sent by the player's shove: the zombie falls over and is confused for a while.
+	/// Sent by the player's shove: the zombie falls over and is confused for a while. Shoving the
+	/// alien over gets its sample for camp 15.
 	/// </summary>
 	void GotShoved()
 	{
 		if(exploded || state == State.HitByCar)
 		{
 			return;
+		}
+		if(IsAlien)
+		{
+			PlayerInfo.Camp15ContactMade = true;
 		}
 		motor.Stop();
 		if(anim != null)

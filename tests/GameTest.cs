@@ -1,8 +1,10 @@
 // Test helper: each test starts the game afresh on the engine stand-in, with its save folder in a
 // temporary directory, the level sheet from data/ and the GameSkeleton prefab supplied.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
@@ -12,10 +14,15 @@ public abstract class GameTest : IDisposable
 	protected static readonly string Root = FindRoot();
 	protected static readonly TextAsset Sheet = new TextAsset(File.ReadAllText(Path.Combine(Root, "data", "LevelData.tsv")));
 	readonly string saveFolder = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+	/// <summary>The game's static fields as a new process has them, taken before any test ran.</summary>
+	static readonly List<KeyValuePair<FieldInfo, object>> initialStatics = ReadStatics();
 
 	protected GameTest()
 	{
 		Host.Restart();
+		Host.ClearScenes();
+		foreach (KeyValuePair<FieldInfo, object> field in initialStatics)
+			field.Key.SetValue(null, Copy(field.Value));
 		Host.echoLog = false;
 		Application.persistentDataPath = saveFolder;
 		Host.resourcesFolder = Path.Combine(Root, "Resources");
@@ -28,6 +35,36 @@ public abstract class GameTest : IDisposable
 		Host.Restart();
 		if (Directory.Exists(saveFolder))
 			Directory.Delete(saveFolder, true);
+	}
+
+	static List<KeyValuePair<FieldInfo, object>> ReadStatics()
+	{
+		List<KeyValuePair<FieldInfo, object>> fields = new List<KeyValuePair<FieldInfo, object>>();
+		foreach (Type type in typeof(GameSkeleton).Assembly.GetTypes())
+			if (!type.ContainsGenericParameters)
+				foreach (FieldInfo f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+					if (!f.IsLiteral && !f.IsInitOnly)
+						fields.Add(new KeyValuePair<FieldInfo, object>(f, Copy(f.GetValue(null))));
+		return fields;
+	}
+
+	/// <summary>A list or dictionary is copied, so what a test adds to it does not reach the next test.</summary>
+	static object Copy(object value)
+	{
+		if (value is Array)
+			return ((Array)value).Clone();
+		if (value is IList || value is IDictionary)
+		{
+			object copy = Activator.CreateInstance(value.GetType());
+			if (value is IList)
+				foreach (object item in (IList)value)
+					((IList)copy).Add(item);
+			else
+				foreach (DictionaryEntry entry in (IDictionary)value)
+					((IDictionary)copy).Add(entry.Key, entry.Value);
+			return copy;
+		}
+		return value;
 	}
 
 	static string FindRoot()

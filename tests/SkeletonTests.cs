@@ -187,3 +187,16 @@ public class PauseTests : GameTest
 		Assert.Equal(2, r.calls.Count);
 	}
 }
+
+public class SpawnSeedTests : GameTest
+{
+	[Fact]
+	public void TheSameNameAndCampGiveTheSameSeedInEveryRun()
+	{
+		PlayerInfo.Name = "Ann";
+		PlayerInfo.CampSite = 3;
+		Assert.Equal(2045586, GameSkeleton.CurrentSpawnSeed());
+		PlayerInfo.CampSite = 4;
+		Assert.NotEqual(2045586, GameSkeleton.CurrentSpawnSeed());
+	}
+}

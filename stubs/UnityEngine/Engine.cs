@@ -264,7 +264,7 @@ namespace UnityEngine
 			}
 
 			foreach (MonoBehaviour b in behaviours.ToArray())
-				if (b.live && !b.started && !b.destroyed)
+				if (b.live && !b.started && !b.destroyed && !DueToDestroy(b))
 				{
 					b.started = true;
 					Call(b, "Start");
@@ -292,6 +292,12 @@ namespace UnityEngine
 			if (guiPass != null)
 				guiPass();
 			EndOfFrame();
+		}
+
+		/// <summary>Whether a Destroy already due takes this behaviour or its object: as in Unity, what is destroyed before its first frame (say in Awake or OnEnable at a scene load) never starts.</summary>
+		static bool DueToDestroy(MonoBehaviour b)
+		{
+			return toDestroy.Exists(d => d.Value <= Time.time && (d.Key == b || d.Key is GameObject && b.transform.IsChildOf(((GameObject)d.Key).transform)));
 		}
 
 		static void EndOfFrame()
@@ -500,6 +506,7 @@ namespace UnityEngine
 			Application.loadedLevelName = string.Empty;
 			Application.loadedLevel = -1;
 			Input.Clear();
+			Network.Disconnect(); // a new process serves and joins no game
 		}
 	}
 }

@@ -27,6 +27,9 @@ namespace UnityEngine
 			Engine.SceneIndex(name);
 		}
 
+		/// <summary>Host side: forgets every scene's builder, for a host that sets up another game.</summary>
+		public static void ClearScenes() { Engine.sceneBuilders.Clear(); }
+
 		/// <summary>Host side: loads the first scene at once, as the player starts the game.</summary>
 		public static void StartScene(string name) { Engine.LoadNow(name, false); }
 

@@ -58,6 +58,7 @@ namespace UnityEngine
 
 		public static Object FindObjectOfType(Type type) { return FindObjectsOfType(type).FirstOrDefault(); }
 		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
+		/// <summary>The objects of the type on active game objects; as in Unity, a disabled component is found too.</summary>
 		public static Object[] FindObjectsOfType(Type type)
 		{
 			List<Object> found = new List<Object>();
@@ -68,7 +69,7 @@ namespace UnityEngine
 				if (type.IsInstanceOfType(go))
 					found.Add(go);
 				foreach (Component c in go.components)
-					if (type.IsInstanceOfType(c) && !c.destroyed && (!(c is Behaviour) || ((Behaviour)c).enabled))
+					if (type.IsInstanceOfType(c) && !c.destroyed)
 						found.Add(c);
 			}
 			return found.ToArray();
