@@ -3,11 +3,9 @@
 // main menu, built as those scenes hold them; plus the host's taps on world points and NGUI's click
 // on an answer. One camera looks straight down on the ground; the HUD's buttons sit between them.
 using System;
-using System.Collections.Generic;
-using System.IO;
 using UnityEngine;
 
-public abstract class CampSupplyTest : GameTest, IDisposable
+public abstract class CampSupplyTest : GameTest
 {
 	protected const int PlayerLayer = 8, UILayer = 9, GroundLayer = 10, PickupLayer = 11;
 	static readonly string[] Scenes = { "CampSite1", "CampSite3", "CampSite7", "CollectionLevel_Forest", "MainMenuScene" };
@@ -30,31 +28,10 @@ public abstract class CampSupplyTest : GameTest, IDisposable
 			Host.AddScene(s, s.StartsWith("CampSite") ? (Action)Camp : s == "MainMenuScene" ? (Action)MainMenu : Collection);
 	}
 
-	void IDisposable.Dispose()
-	{
-		// The scenes go back to empty ones, so other test classes load what they expect.
-		foreach (string s in Scenes)
-			Host.AddScene(s, () => { });
-		Dispose();
-	}
-
-	static TextAsset Tsv(string file) { return new TextAsset(File.ReadAllText(Path.Combine(Root, "data", file))); }
-
-	static GameObject Child(GameObject parent, string name, Vector3 local = default(Vector3))
-	{
-		GameObject go = new GameObject(name);
-		go.transform.parent = parent.transform;
-		go.transform.localPosition = local;
-		return go;
-	}
-
 	static GameObject Box(string name, Vector3 at, int layer, GameObject parent = null)
 	{
-		GameObject go = parent != null ? Child(parent, name, at) : new GameObject(name);
-		if (parent == null)
-			go.transform.position = at;
-		go.layer = layer;
-		go.AddComponent<BoxCollider>().size = new Vector3(1.5f, 0.5f, 1.5f);
+		GameObject go = parent != null ? Child(parent, name, at) : Obj(name, at);
+		Box(go, new Vector3(1.5f, 0.5f, 1.5f), layer);
 		return go;
 	}
 
@@ -78,11 +55,7 @@ public abstract class CampSupplyTest : GameTest, IDisposable
 	}
 	protected static string Count(GameObject counter) { return counter.GetComponentInChildren<UILabel>().text; }
 
-	protected static string NpcLine()
-	{
-		NPCDialog d = UnityEngine.Object.FindObjectOfType<NPCDialog>();
-		return d.textLabel.gameObject.activeInHierarchy ? d.textLabel.text : null;
-	}
+	protected static string NpcLine() { return Shown(UnityEngine.Object.FindObjectOfType<NPCDialog>()); }
 
 	static UILabel AnswerLabel(string text)
 	{
@@ -93,15 +66,7 @@ public abstract class CampSupplyTest : GameTest, IDisposable
 		return null;
 	}
 
-	protected static string[] Answers()
-	{
-		List<string> shown = new List<string>();
-		PlayerDialog d = UnityEngine.Object.FindObjectOfType<PlayerDialog>();
-		foreach (UILabel l in new[] { d.labelA, d.labelB, d.labelC })
-			if (l.gameObject.activeInHierarchy)
-				shown.Add(l.text);
-		return shown.ToArray();
-	}
+	protected static string[] Answers() { return Offered(UnityEngine.Object.FindObjectOfType<PlayerDialog>()); }
 
 	protected static bool Asked(string text) { return AnswerLabel(text) != null; }
 
@@ -121,44 +86,14 @@ public abstract class CampSupplyTest : GameTest, IDisposable
 	static void World(Vector3 playerAt)
 	{
 		new GameObject("PauseSystem").AddComponent<PauseSystem>();
-		new GameObject("solriniaTouch").AddComponent<solriniaTouch>();
-		GameObject cam = new GameObject("CollectionLevelCamera");
-		cam.tag = "MainCamera";
-		Camera c = cam.AddComponent<Camera>();
-		c.orthographic = true;
-		c.orthographicSize = 10f;
-		cam.transform.position = new Vector3(0, 30, 0);
-		cam.transform.rotation = Quaternion.Euler(90, 0, 0);
-		cam.AddComponent<solriniaTouchRepeater>().PickableLayer = (1 << UILayer) | (1 << GroundLayer) | (1 << PickupLayer);
-		GameObject ground = new GameObject("Ground");
-		ground.layer = GroundLayer;
-		BoxCollider box = ground.AddComponent<BoxCollider>();
-		box.center = new Vector3(0, -0.5f, 0);
-		box.size = new Vector3(100, 1, 100);
-		ground.AddComponent<CollectionLevel_GroundTouch>();
+		BuildTouch();
+		TouchCamera("CollectionLevelCamera", new Vector3(0, 30, 0), Quaternion.Euler(90, 0, 0), 10f, (1 << UILayer) | (1 << GroundLayer) | (1 << PickupLayer));
+		Ground(Vector3.zero, new Vector3(100, 1, 100), GroundLayer).center = new Vector3(0, -0.5f, 0);
 		Dialog<NPCDialog>("NPCDialog");
-		PlayerDialog pd = Dialog<PlayerDialog>("PlayerDialog");
-		GameObject mount = pd.CameraMountRoot.gameObject;
-		pd.anchorA = Child(mount, "AnchorA").AddComponent<UIAnchor>();
-		pd.anchorB = Child(mount, "AnchorB").AddComponent<UIAnchor>();
-		pd.anchorC = Child(mount, "AnchorC").AddComponent<UIAnchor>();
-		pd.choiceA = Child(pd.anchorA.gameObject, "ChoiceA").AddComponent<UIToggle>();
-		pd.choiceB = Child(pd.anchorB.gameObject, "ChoiceB").AddComponent<UIToggle>();
-		pd.choiceC = Child(pd.anchorC.gameObject, "ChoiceC").AddComponent<UIToggle>();
-		pd.labelA = Child(pd.choiceA.gameObject, "Label").AddComponent<UILabel>();
-		pd.labelB = Child(pd.choiceB.gameObject, "Label").AddComponent<UILabel>();
-		pd.labelC = Child(pd.choiceC.gameObject, "Label").AddComponent<UILabel>();
-		pd.checkA = Child(pd.choiceA.gameObject, "Check");
-		pd.checkB = Child(pd.choiceB.gameObject, "Check");
-		pd.checkC = Child(pd.choiceC.gameObject, "Check");
+		PlayerBox();
 
-		GameObject p = new GameObject("Player");
-		p.tag = "Player";
-		p.layer = PlayerLayer;
-		GameObject model = Child(p, "Model");
-		model.AddComponent<MeshRenderer>();
-		model.AddComponent<Animation>();
-		GameObject arm = Child(model, "RightArm");
+		GameObject p = PlayerObject(playerAt, PlayerLayer);
+		GameObject arm = Child(Model(p).gameObject, "RightArm");
 		p.AddComponent<Rigidbody>().isKinematic = true;
 		p.AddComponent<CapsuleCollider>();
 		p.AddComponent<CharacterMotor>();
@@ -166,25 +101,11 @@ public abstract class CampSupplyTest : GameTest, IDisposable
 		player = p.AddComponent<Player_Selrora>();
 		player.rightArm = arm.transform;
 		player.PickupSound = Clip("pickup");
-		p.transform.position = playerAt;
-	}
-
-	static T Dialog<T>(string name) where T : TextDialog
-	{
-		GameObject go = new GameObject(name);
-		T d = go.AddComponent<T>();
-		GameObject mount = Child(go, "CameraMountRoot");
-		d.CameraMountRoot = mount.transform;
-		d.background = Child(mount, "Background").AddComponent<UISprite>();
-		d.nameLabel = Child(mount, "Name").AddComponent<UILabel>();
-		d.textLabel = Child(mount, "Text").AddComponent<UILabel>();
-		d.thumbnail = Child(mount, "Thumbnail").AddComponent<UISprite>();
-		return d;
 	}
 
 	static T Npc<T>(string name, Vector3 at) where T : Character
 	{
-		GameObject go = new GameObject(name);
+		GameObject go = Obj(name, at);
 		Child(go, "Model").AddComponent<Animation>();
 		GameObject aware = Child(go, "Awareness");
 		SphereCollider s = aware.AddComponent<SphereCollider>();
@@ -192,24 +113,12 @@ public abstract class CampSupplyTest : GameTest, IDisposable
 		s.radius = 1.5f;
 		aware.AddComponent<Awareness>().AwareOfLayer = 1 << PlayerLayer;
 		go.AddComponent<CharacterMotor>();
-		T npc = go.AddComponent<T>();
-		go.transform.position = at;
-		return npc;
-	}
-
-	static Waypoint Wp(string name, float x, float z, Waypoint next = null)
-	{
-		GameObject go = new GameObject(name);
-		go.transform.position = new Vector3(x, 0, z);
-		Waypoint wp = go.AddComponent<Waypoint>();
-		wp.NextWaypoint = next;
-		return wp;
+		return go.AddComponent<T>();
 	}
 
 	static void Gate(Vector3 at)
 	{
-		GameObject go = new GameObject("Gate");
-		go.transform.position = at;
+		GameObject go = Obj("Gate", at);
 		DynamicGate gate = go.AddComponent<DynamicGate>();
 		gate.latch = Child(go, "Latch").AddComponent<RotateBetweenTwo>();
 		gate.leftDoor = Child(go, "LeftDoor").AddComponent<RotateBetweenTwo>();
@@ -224,7 +133,7 @@ public abstract class CampSupplyTest : GameTest, IDisposable
 	static Gatekeeper Keeper(Vector3 at)
 	{
 		Gatekeeper g = Npc<Gatekeeper>("Gatekeeper", at);
-		g.GamekeeperDialogue = Tsv("GatekeeperDialogue.tsv");
+		g.GamekeeperDialogue = Data("GatekeeperDialogue.tsv");
 		g.countDownFinish = Clip("countDownFinish");
 		return g;
 	}
@@ -317,14 +226,13 @@ public abstract class CampSupplyTest : GameTest, IDisposable
 		Gate(new Vector3(1.5f, 0, 8));
 		cameraRig = new GameObject("CameraRig");
 		cameraRig.AddComponent<SmoothFollow>();
-		playerTruck = new GameObject("PLAYERTRUCK");
-		playerTruck.transform.position = new Vector3(-8, 0, -8);
+		playerTruck = Obj("PLAYERTRUCK", new Vector3(-8, 0, -8));
 
 		MechanicTruck truck = new GameObject("TruckStore").AddComponent<MechanicTruck>();
 		Slider(truck.gameObject, new Vector3(0, 10, -40), new Vector3(0, 10, -6));
 		truckOk = Button<DialogOkButton>("TruckOk", new Vector3(6, 0, 0), truck.gameObject, truck).gameObject;
 		truckCancel = Button<DialogCancelButton>("TruckCancel", new Vector3(8, 0, 0), truck.gameObject, truck).gameObject;
-		Npc<Mechanic>("Mechanic", MechanicHome).MechanicDialogue = Tsv("MechanicDialogue.tsv");
+		Npc<Mechanic>("Mechanic", MechanicHome).MechanicDialogue = Data("MechanicDialogue.tsv");
 
 		CampSignController sign = new GameObject("CampSign").AddComponent<CampSignController>();
 		GameObject roadSigns = Child(sign.gameObject, "RoadSigns");
@@ -379,15 +287,8 @@ public abstract class CampSupplyTest : GameTest, IDisposable
 
 	static void MainMenu()
 	{
-		new GameObject("solriniaTouch").AddComponent<solriniaTouch>();
-		GameObject cam = new GameObject("MenuCamera");
-		cam.tag = "MainCamera";
-		Camera c = cam.AddComponent<Camera>();
-		c.orthographic = true;
-		c.orthographicSize = 10f;
-		cam.transform.position = new Vector3(0, 30, 0);
-		cam.transform.rotation = Quaternion.Euler(90, 0, 0);
-		cam.AddComponent<solriniaTouchRepeater>().PickableLayer = 1 << UILayer;
+		BuildTouch();
+		TouchCamera("MenuCamera", new Vector3(0, 30, 0), Quaternion.Euler(90, 0, 0), 10f, 1 << UILayer);
 		continueButton = Box("Continue", new Vector3(0, 10, 0), UILayer);
 		continueButton.AddComponent<ContinueButton>();
 		GameObject options = new GameObject("Options");

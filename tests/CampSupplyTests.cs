@@ -295,9 +295,5 @@ public class CampSupplyTests : CampSupplyTest
 		Assert.Equal(new[] { false, false, true }, System.Array.ConvertAll(checkBoxes, b => b.Checked));
 	}
 
-	static string PlayerDialogLine()
-	{
-		PlayerDialog d = Object.FindObjectOfType<PlayerDialog>();
-		return d != null && d.textLabel.gameObject.activeInHierarchy ? d.textLabel.text : null;
-	}
+	static string PlayerDialogLine() { return Shown(Object.FindObjectOfType<PlayerDialog>()); }
 }

@@ -5,10 +5,9 @@
 // Register() adds the three scenes; each load builds them anew and leaves the handles in Current.
 // To enter a camp's level as the game does: PlayerInfo.CampSite = n, GameSkeleton.LoadScene
 // ("CollectionLevel"), then run until Current.calendar's object is inactive.
-using System;
 using System.Collections.Generic;
-using System.IO;
 using UnityEngine;
+using static GameTest;
 
 public static class CollectionLevelScenes
 {
@@ -43,15 +42,6 @@ public static class CollectionLevelScenes
 	public const int UILayer = 5, TileLayer = 8, PickableLayer = 9;
 	/// <summary>Glyph colour of a character on the calendar's font: red = code / 255.</summary>
 	public static Color GlyphColor(char c) { return new Color(c / 255f, 0f, 0f, 1f); }
-	public static readonly string DataFolder = FindData();
-
-	static string FindData()
-	{
-		string dir = AppContext.BaseDirectory;
-		while (!File.Exists(Path.Combine(dir, "data", "LevelData.tsv")))
-			dir = Path.GetDirectoryName(dir);
-		return Path.Combine(dir, "data");
-	}
 
 	/// <summary>Adds the scenes CollectionLevel_Forest, _City and _Desert.</summary>
 	public static void Register()
@@ -86,20 +76,6 @@ public static class CollectionLevelScenes
 		return block;
 	}
 
-	static GameObject Child(GameObject parent, string name, Vector3 localPosition = default(Vector3))
-	{
-		GameObject go = new GameObject(name);
-		if (parent != null)
-			go.transform.parent = parent.transform;
-		go.transform.localPosition = localPosition;
-		return go;
-	}
-
-	static T Child<T>(GameObject parent, string name, Vector3 localPosition = default(Vector3)) where T : Component
-	{
-		return Child(parent, name, localPosition).AddComponent<T>();
-	}
-
 	// ---- the scene ----
 
 	/// <summary>Builds the objects of scene CollectionLevel_(type) now; call it as a scene builder or inside Host.Build.</summary>
@@ -109,8 +85,8 @@ public static class CollectionLevelScenes
 		l.forestShadow = new Material(Shader.Find("Diffuse")) { name = "ForestShadow" };
 		l.cityShadow = new Material(Shader.Find("Diffuse")) { name = "CityShadow" };
 		l.desertShadow = new Material(Shader.Find("Diffuse")) { name = "DesertShadow" };
-		l.hud = BuildOverlay();
-		new GameObject("solriniaTouch").AddComponent<solriniaTouch>();
+		l.hud = GameTest.BuildHud();
+		BuildTouch();
 		// The calendar comes first: each frame it looks at the generator before the generator goes
 		// on, so it starts spawning a frame after the map is made, once the new tiles have started.
 		if (calendar)
@@ -119,20 +95,6 @@ public static class CollectionLevelScenes
 		BuildController(l);
 		BuildHud(l);
 		return l;
-	}
-
-	public static HUD2DOverlay BuildOverlay()
-	{
-		HUD2DOverlay hud = new GameObject("HUD2DOverlay").AddComponent<HUD2DOverlay>();
-		GameObject texture = Child(hud.gameObject, "Texture");
-		hud.texture = texture.AddComponent<UITexture>();
-		hud.textureTween = texture.AddComponent<TweenColor>();
-		hud.textureTween.enabled = false;
-		GameObject label = Child(hud.gameObject, "Label");
-		hud.label = label.AddComponent<UILabel>();
-		hud.labelTween = label.AddComponent<TweenColor>();
-		hud.labelTween.enabled = false;
-		return hud;
 	}
 
 	/// <summary>The generator with its block prefabs, the starting objects it moves to the gate, and the floor.</summary>
@@ -211,9 +173,7 @@ public static class CollectionLevelScenes
 		touch.CanTouchLayer = 1 << PickableLayer;
 		p.AddComponent<CapsuleCollider>();
 		p.AddComponent<Rigidbody>().isKinematic = true;
-		GameObject model = Child(p, "Model");
-		model.AddComponent<MeshRenderer>();
-		model.AddComponent<Animation>();
+		Model(p);
 		l.player = p.AddComponent<Player_Selrora>();
 		l.blobShadow = Shadow(l, p);
 
@@ -238,9 +198,7 @@ public static class CollectionLevelScenes
 		sense.isTrigger = true;
 		sense.radius = 1f;
 		l.gatekeeper = keeper.AddComponent<Gatekeeper>();
-		string lines = Path.Combine(DataFolder, "GatekeeperDialogue.tsv");
-		if (File.Exists(lines))
-			l.gatekeeper.GamekeeperDialogue = new TextAsset(File.ReadAllText(lines));
+		l.gatekeeper.GamekeeperDialogue = Data("GatekeeperDialogue.tsv");
 
 		// The camera rig: the rail follower carries the orienter, which turns the camera.
 		GameObject rig = Child(start, "CameraRig");
@@ -354,7 +312,7 @@ public static class CollectionLevelScenes
 		cal.LoadingText = Child(root, "LoadingText");
 		TipScript tip = Child<TipScript>(cal.LoadingText, "Tip");
 		l.tip = tip.spriteFont = tip.gameObject.AddComponent<UILabel>();
-		tip.sheet = new TextAsset(File.ReadAllText(Path.Combine(DataFolder, "Tips.tsv")));
+		tip.sheet = Data("Tips.tsv");
 		cal.y_DAY = 80;
 		cal.y_Digits = 30;
 		cal.uiFont = Child<UIFont>(root, "TypewriterFont");

@@ -5,21 +5,13 @@ using UnityEngine;
 using Xunit;
 using Level = CollectionLevelScenes.Level;
 
-public class CollectionLevelTests : GameTest, System.IDisposable
+public class CollectionLevelTests : GameTest
 {
 	public CollectionLevelTests()
 	{
 		CollectionLevelScenes.Register();
 		CollectionLevelScenes.forestAnts = false;
 		CollectionLevelScenes.withCalendar = true;
-	}
-
-	/// <summary>A level is left paused (the gatekeeper's walk-in would end it): the pause is static, so it is lifted for the next test.</summary>
-	void System.IDisposable.Dispose()
-	{
-		PauseSystem.UnPause();
-		PauseSystem.DisablePlayerInput = false;
-		Dispose();
 	}
 
 	/// <summary>Goes from the menu into the camp's collection level as the game does (a day passes), and runs until the calendar is done.</summary>
@@ -302,7 +294,7 @@ public class CollectionLevelTests : GameTest, System.IDisposable
 		Assert.True(l.compassNeedle.gameObject.activeInHierarchy && l.packButton.activeInHierarchy);
 		Assert.False(l.fuelGauge.activeSelf);
 		Assert.Equal(new[] { " Tess", "Day 7", "Camp 8", "Rail Yard", "City" }, new[] { l.statsName.text, l.statsDay.text, l.statsCamp.text, l.statsCampName.text, l.statsCampType.text });
-		string[] tips = File.ReadAllLines(Path.Combine(CollectionLevelScenes.DataFolder, "Tips.tsv"));
+		string[] tips = File.ReadAllLines(Path.Combine(Root, "data", "Tips.tsv"));
 		int driving = System.Array.FindIndex(tips, t => t.StartsWith("Driving\t"));
 		Assert.Contains(l.tip.text, tips.Take(driving).Skip(1).Select(t => t.Split('\t')[1]));
 

@@ -1,9 +1,10 @@
 // Test helper: the driving level as its scene holds it. The road generator with its four segment
 // sets and obstacle groups; the truck ("PlayerTruck", tag Player) with its rigidbody, joint, touch
-// sensor, locomotion, damage, fuel, animation and audio; the camera rig that follows the truck with
-// the camera, the road touch box, the truck's target and the generator's markers; the exit signs;
-// the HUD's fuel gauge, warning light and overlay; and the prefabs the scripts instantiate. Pieces
-// are laid turned 180 degrees, so a child's local x and z are the world's negated.
+// sensor, locomotion, damage, fuel, animation and audio, and the survivor in its cab; the camera
+// rig that follows the truck with the camera, the road touch box, the truck's target and the
+// generator's markers; the exit signs; the HUD's fuel gauge, warning light, overlay and player
+// dialog box; and the prefabs the scripts instantiate. Pieces are laid turned 180 degrees, so a
+// child's local x and z are the world's negated.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -19,6 +20,7 @@ public abstract class DrivingScene : GameTest
 	protected FuelGaugeScript gauge;
 	protected WarningLightScript warningLight;
 	protected ExitSignsController signs;
+	protected PlayerDialog dialog;
 	protected GameObject zombiePrefab, explosionPrefab, barrelPrefab, fuelCanPrefab;
 	/// <summary>How long the generator's exits are apart (the scene's IdealLevelTime).</summary>
 	protected float levelTime = 1f;
@@ -282,6 +284,15 @@ public abstract class DrivingScene : GameTest
 		fuel.lowOnGasWarning = Clip("LowGas");
 		fuel.FuelWarningFlashColor = Color.yellow;
 
+		// the survivor seated in the cab speaks the first-time lines; her motor is off, so she rides along
+		GameObject driver = Child("Player_Selrora", t.transform, new Vector3(-0.15f, 0.3f, 0.1f));
+		driver.AddComponent<CharacterController>();
+		driver.AddComponent<CharacterMotor>().enabled = false;
+		GameObject body = Child("Model", driver.transform, Vector3.zero);
+		body.AddComponent<MeshRenderer>();
+		body.AddComponent<Animation>().AddClip(Host.MakeAnimationClip("idle", 1f, WrapMode.Loop), "idle");
+		driver.AddComponent<Player_Selrora>();
+
 		TruckStates states = t.AddComponent<TruckStates>();
 		states.loco = truck;
 		states.anim = truckRig.AddComponent<Animation>();
@@ -333,6 +344,8 @@ public abstract class DrivingScene : GameTest
 		blinker.wls = warningLight;
 		blinker.enabled = false;
 		warningLight.wlb = blinker;
+
+		dialog = PlayerBox();
 
 		GameObject sign = new GameObject("ExitSigns");
 		signs = sign.AddComponent<ExitSignsController>();

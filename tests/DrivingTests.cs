@@ -66,6 +66,7 @@ public class DrivingTests : DrivingScene
 	{
 		PlayerInfo.TruckFuel = 0.22f;
 		LoadDrivingLevel(1);
+		PlayerInfo.FirstLowGasTank = true;
 		StartTruck();
 		Host.Press(RoadPoint(0f, 4f));
 		Host.Run(0.5f);
@@ -75,6 +76,19 @@ public class DrivingTests : DrivingScene
 		Assert.InRange(Mathf.DeltaAngle(0f, gauge.transform.localEulerAngles.z), needle - 1f, needle + 1f);
 		Material dial = gauge.transform.parent.renderer.material;
 		Assert.True(Host.RunUntil(() => dial.GetColor("_EmissiveColor") == Color.yellow, 1f));
+		// the first time, the survivor says so, and the game waits paused until a tap
+		Assert.True(dialog.textLabel.gameObject.activeInHierarchy);
+		Assert.Equal("I'm getting low on gas! I can use fuel cans to fill up!", dialog.textLabel.text);
+		Assert.Same(truck.transform, dialog.CameraMountRoot.parent.parent);
+		Assert.True(PauseSystem.IsPaused);
+		float fuel = tank.Fuel, z = truck.transform.position.z;
+		Host.Run(1f);
+		Assert.Equal(fuel, tank.Fuel);
+		Assert.Equal(z, truck.transform.position.z);
+		Host.Release();
+		Host.Tap(RoadPoint(0f, 4f));
+		Assert.False(dialog.textLabel.gameObject.activeInHierarchy);
+		Assert.True(Host.RunUntil(() => !PauseSystem.IsPaused, 0.2f));
 		Assert.True(Host.RunUntil(() => Application.loadedLevelName == "FailureScene", 5f));
 		Assert.Equal("Ran out\nof gas", FailureScreen.CauseOfDeath);
 		Assert.True(PlayerInfo.TruckFuel <= 0f);

@@ -1,5 +1,6 @@
 // Test helper: each test starts the game afresh on the engine stand-in, with its save folder in a
-// temporary directory, the level sheet from data/ and the GameSkeleton prefab supplied.
+// temporary directory, the level sheet from data/ and the GameSkeleton prefab supplied; and the
+// scene pieces the test scenes share (objects, ground, camera, player, dialog boxes).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -11,8 +12,8 @@ using UnityEngine;
 
 public abstract class GameTest : IDisposable
 {
-	protected static readonly string Root = FindRoot();
-	protected static readonly TextAsset Sheet = new TextAsset(File.ReadAllText(Path.Combine(Root, "data", "LevelData.tsv")));
+	public static readonly string Root = FindRoot();
+	protected static readonly TextAsset Sheet = Data("LevelData.tsv");
 	readonly string saveFolder = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
 	/// <summary>The game's static fields as a new process has them, taken before any test ran.</summary>
 	static readonly List<KeyValuePair<FieldInfo, object>> initialStatics = ReadStatics();
@@ -90,19 +91,23 @@ public abstract class GameTest : IDisposable
 		return built;
 	}
 
+	/// <summary>A data file of data/ as the scenes hold it.</summary>
+	public static TextAsset Data(string file)
+	{
+		return new TextAsset(File.ReadAllText(Path.Combine(Root, "data", file)));
+	}
+
 	/// <summary>The HUD overlay as the scenes hold it: a texture and a label, each with its colour tween.</summary>
-	protected static HUD2DOverlay BuildHud()
+	public static HUD2DOverlay BuildHud()
 	{
 		return Build(() =>
 		{
 			HUD2DOverlay hud = new GameObject("HUD2DOverlay").AddComponent<HUD2DOverlay>();
-			GameObject texture = new GameObject("Texture");
-			texture.transform.parent = hud.transform;
+			GameObject texture = Child(hud.gameObject, "Texture");
 			hud.texture = texture.AddComponent<UITexture>();
 			hud.textureTween = texture.AddComponent<TweenColor>();
 			hud.textureTween.enabled = false;
-			GameObject label = new GameObject("Label");
-			label.transform.parent = hud.transform;
+			GameObject label = Child(hud.gameObject, "Label");
 			hud.label = label.AddComponent<UILabel>();
 			hud.labelTween = label.AddComponent<TweenColor>();
 			hud.labelTween.enabled = false;
@@ -110,9 +115,161 @@ public abstract class GameTest : IDisposable
 		});
 	}
 
-	protected static solriniaTouch BuildTouch()
+	/// <summary>The touch hub every scene holds.</summary>
+	public static solriniaTouch BuildTouch()
 	{
 		return Build(() => new GameObject("solriniaTouch").AddComponent<solriniaTouch>());
+	}
+
+	// ---- scene pieces ----
+
+	/// <summary>An object at a world point.</summary>
+	public static GameObject Obj(string name, Vector3 at)
+	{
+		GameObject go = new GameObject(name);
+		go.transform.position = at;
+		return go;
+	}
+
+	/// <summary>An object under a parent (none: at the top) at a local point.</summary>
+	public static GameObject Child(GameObject parent, string name, Vector3 local = default(Vector3))
+	{
+		GameObject go = new GameObject(name);
+		if (parent != null)
+			go.transform.parent = parent.transform;
+		go.transform.localPosition = local;
+		return go;
+	}
+
+	/// <summary>A component on a new object under a parent.</summary>
+	public static T Child<T>(GameObject parent, string name, Vector3 local = default(Vector3)) where T : Component
+	{
+		return Child(parent, name, local).AddComponent<T>();
+	}
+
+	/// <summary>Puts the object on a layer with a box collider of the given size.</summary>
+	public static BoxCollider Box(GameObject go, Vector3 size, int layer)
+	{
+		go.layer = layer;
+		BoxCollider box = go.AddComponent<BoxCollider>();
+		box.size = size;
+		return box;
+	}
+
+	/// <summary>A waypoint on the ground, with the next one of its path.</summary>
+	public static Waypoint Wp(string name, float x, float z, Waypoint next = null)
+	{
+		Waypoint wp = Obj(name, new Vector3(x, 0, z)).AddComponent<Waypoint>();
+		wp.NextWaypoint = next;
+		return wp;
+	}
+
+	/// <summary>The walkable ground: a box whose taps send the player walking.</summary>
+	public static BoxCollider Ground(Vector3 at, Vector3 size, int layer)
+	{
+		GameObject go = Obj("Ground", at);
+		BoxCollider box = Box(go, size, layer);
+		go.AddComponent<CollectionLevel_GroundTouch>();
+		return box;
+	}
+
+	/// <summary>The scene's main camera, orthographic when size is above 0, whose touch repeater picks the given layers.</summary>
+	public static Camera TouchCamera(string name, Vector3 at, Quaternion rotation, float size, int pickable)
+	{
+		GameObject go = Obj(name, at);
+		go.tag = "MainCamera";
+		go.transform.rotation = rotation;
+		Camera cam = go.AddComponent<Camera>();
+		if (size > 0f)
+		{
+			cam.orthographic = true;
+			cam.orthographicSize = size;
+		}
+		go.AddComponent<solriniaTouchRepeater>().PickableLayer = pickable;
+		return cam;
+	}
+
+	/// <summary>The player's object, tagged Player, on its layer.</summary>
+	public static GameObject PlayerObject(Vector3 at, int layer)
+	{
+		GameObject go = Obj("Player", at);
+		go.tag = "Player";
+		go.layer = layer;
+		return go;
+	}
+
+	/// <summary>A character's model: a child with a renderer and an animation holding the given clips.</summary>
+	public static Animation Model(GameObject owner, params string[] clips)
+	{
+		GameObject model = Child(owner, "Model");
+		model.AddComponent<MeshRenderer>();
+		Animation anim = model.AddComponent<Animation>();
+		foreach (string clip in clips)
+			anim.AddClip(Host.MakeAnimationClip(clip, 0.5f), clip);
+		return anim;
+	}
+
+	/// <summary>A quiet awareness: a trigger sphere on a child of the owner, on the given layer, sensing the given layers.</summary>
+	public static Awareness Senses(GameObject owner, float radius, int layers, int layer)
+	{
+		GameObject a = Child(owner, "Awareness");
+		a.layer = layer;
+		SphereCollider sphere = a.AddComponent<SphereCollider>();
+		sphere.isTrigger = true;
+		sphere.radius = radius;
+		Awareness aw = a.AddComponent<Awareness>();
+		aw.AwareOfLayer = layers;
+		aw.verbose = false;
+		return aw;
+	}
+
+	/// <summary>A dialog box (NPCDialog, PlayerDialog): under its camera mount the background, thumbnail, name and text.</summary>
+	public static T Dialog<T>(string name, string mount = "CameraMountRoot") where T : TextDialog
+	{
+		GameObject go = new GameObject(name);
+		T d = go.AddComponent<T>();
+		d.CameraMountRoot = Child(go, mount).transform;
+		GameObject m = d.CameraMountRoot.gameObject;
+		d.background = Child<UISprite>(m, "Background");
+		d.thumbnail = Child<UISprite>(m, "Thumbnail");
+		d.nameLabel = Child<UILabel>(m, "Name");
+		d.textLabel = Child<UILabel>(m, "Text");
+		return d;
+	}
+
+	/// <summary>The player's dialog box with its three answers: under each anchor a toggle holding the label and the check mark.</summary>
+	public static PlayerDialog PlayerBox()
+	{
+		PlayerDialog d = Dialog<PlayerDialog>("PlayerDialog");
+		d.anchorA = Choice(d, "A", out d.choiceA, out d.labelA, out d.checkA);
+		d.anchorB = Choice(d, "B", out d.choiceB, out d.labelB, out d.checkB);
+		d.anchorC = Choice(d, "C", out d.choiceC, out d.labelC, out d.checkC);
+		return d;
+	}
+
+	/// <summary>The line a dialog box shows, or null while it is hidden or there is none.</summary>
+	public static string Shown(TextDialog box)
+	{
+		return box != null && box.textLabel.gameObject.activeInHierarchy ? box.textLabel.text : null;
+	}
+
+	/// <summary>The answers the player's box offers now, top to bottom.</summary>
+	public static string[] Offered(PlayerDialog box)
+	{
+		List<string> shown = new List<string>();
+		foreach (UILabel l in new[] { box.labelA, box.labelB, box.labelC })
+			if (l.gameObject.activeInHierarchy)
+				shown.Add(l.text);
+		return shown.ToArray();
+	}
+
+	static UIAnchor Choice(PlayerDialog d, string row, out UIToggle toggle, out UILabel label, out GameObject check)
+	{
+		UIAnchor anchor = Child<UIAnchor>(d.CameraMountRoot.gameObject, "Anchor" + row);
+		toggle = Child<UIToggle>(anchor.gameObject, "Choice" + row);
+		label = Child<UILabel>(toggle.gameObject, "Label");
+		check = Child(toggle.gameObject, "Check");
+		return anchor;
 	}
 }
 

@@ -3,8 +3,6 @@
 // and player dialog boxes and the player; the leader (CampLeader and its awareness trigger), Reagan,
 // the elder and the dead campers as the scenes hold or spawn them; and the player's input: walking by
 // a tap on the ground, a tap to go on past a line, a click on an answer.
-using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -18,85 +16,31 @@ public abstract class LeaderTest : GameTest
 	protected Player_Selrora player;
 	DialogueSheetReader lines;
 
-	protected LeaderTest()
-	{
-		DeadCamperScript.state = DeadCamperScript.State.Lost;
-	}
-
-	protected static TextAsset Dialogue(int camp)
-	{
-		return new TextAsset(File.ReadAllText(Path.Combine(Root, "data", "CampLeader" + camp + "Dialogue.tsv")));
-	}
-
-	static GameObject Child(GameObject parent, string name)
-	{
-		GameObject go = new GameObject(name);
-		go.transform.parent = parent.transform;
-		go.transform.localPosition = Vector3.zero;
-		return go;
-	}
-
-	static T Box<T>(string name) where T : TextDialog
-	{
-		GameObject go = new GameObject(name);
-		T box = go.AddComponent<T>();
-		GameObject mount = Child(go, "CameraMountRoot");
-		box.CameraMountRoot = mount.transform;
-		box.background = Child(mount, "Background").AddComponent<UISprite>();
-		box.thumbnail = Child(mount, "Thumbnail").AddComponent<UISprite>();
-		box.nameLabel = Child(mount, "Name").AddComponent<UILabel>();
-		box.textLabel = Child(mount, "Text").AddComponent<UILabel>();
-		return box;
-	}
-
-	static void Answer(PlayerDialog box, string row, out UIAnchor anchor, out UIToggle toggle, out GameObject check, out UILabel label)
-	{
-		anchor = Child(box.CameraMountRoot.gameObject, "Anchor" + row).AddComponent<UIAnchor>();
-		toggle = Child(anchor.gameObject, "Choice" + row).AddComponent<UIToggle>();
-		check = Child(toggle.gameObject, "Check");
-		label = Child(toggle.gameObject, "Label").AddComponent<UILabel>();
-	}
+	protected static TextAsset Dialogue(int camp) { return Data("CampLeader" + camp + "Dialogue.tsv"); }
 
 	/// <summary>What every playable scene holds; the player stands at `at`.</summary>
 	void Common(Vector3 at)
 	{
-		new GameObject("solriniaTouch").AddComponent<solriniaTouch>();
+		BuildTouch();
 		new GameObject("PauseSystem").AddComponent<PauseSystem>();
-		GameObject cam = new GameObject("CollectionLevelCamera");
-		cam.tag = "MainCamera";
-		cam.AddComponent<Camera>();
-		cam.transform.position = new Vector3(0, 12, -14);
-		cam.transform.rotation = Quaternion.Euler(40, 0, 0);
-		cam.AddComponent<solriniaTouchRepeater>().PickableLayer = 1 << GroundLayer;
-		GameObject ground = new GameObject("Ground");
-		ground.layer = GroundLayer;
-		ground.transform.position = new Vector3(0, -0.05f, 0);
-		ground.AddComponent<BoxCollider>().size = new Vector3(40, 0.1f, 40);
-		ground.AddComponent<CollectionLevel_GroundTouch>();
+		TouchCamera("CollectionLevelCamera", new Vector3(0, 12, -14), Quaternion.Euler(40, 0, 0), 0f, 1 << GroundLayer);
+		Ground(new Vector3(0, -0.05f, 0), new Vector3(40, 0.1f, 40), GroundLayer);
 
-		npcBox = Box<NPCDialog>("NPCDialog");
-		playerBox = Box<PlayerDialog>("PlayerDialog");
-		Answer(playerBox, "A", out playerBox.anchorA, out playerBox.choiceA, out playerBox.checkA, out playerBox.labelA);
-		Answer(playerBox, "B", out playerBox.anchorB, out playerBox.choiceB, out playerBox.checkB, out playerBox.labelB);
-		Answer(playerBox, "C", out playerBox.anchorC, out playerBox.choiceC, out playerBox.checkC, out playerBox.labelC);
+		npcBox = Dialog<NPCDialog>("NPCDialog");
+		playerBox = PlayerBox();
 
-		GameObject p = new GameObject("Player");
-		p.tag = "Player";
-		p.layer = PlayerLayer;
-		p.transform.position = at;
+		GameObject p = PlayerObject(at, PlayerLayer);
 		p.AddComponent<CharacterController>();
 		p.AddComponent<Rigidbody>().isKinematic = true;
 		p.AddComponent<CapsuleCollider>();
 		p.AddComponent<TouchSensor>();
-		GameObject model = Child(p, "Model");
-		model.AddComponent<MeshRenderer>();
-		Animation anim = model.AddComponent<Animation>();
+		Animation anim = Model(p);
 		foreach (string clip in new[] { "idle", "walk", "run" })
 			anim.AddClip(Host.MakeAnimationClip(clip, 1f, WrapMode.Loop), clip);
 		anim.AddClip(Host.MakeAnimationClip("pickup_holdUp", 1f, WrapMode.ClampForever), "pickup_holdUp");
 		anim.AddClip(Host.MakeAnimationClip("pickup_holdDown", 1f), "pickup_holdDown");
 		player = p.AddComponent<Player_Selrora>();
-		player.rightArm = Child(model, "RightArm").transform;
+		player.rightArm = Child(anim.gameObject, "RightArm").transform;
 		player.GotPageSound = Host.MakeAudioClip("GotPage", 2f);
 		player.GameJournal = Host.Prefab("GameJournal", go =>
 		{
@@ -108,8 +52,7 @@ public abstract class LeaderTest : GameTest
 	/// <summary>A character with its model's animation and its awareness trigger of the given radius, aware of the player.</summary>
 	protected static GameObject Npc(string name, Vector3 at, string idleClip, float radius)
 	{
-		GameObject go = new GameObject(name);
-		go.transform.position = at;
+		GameObject go = Obj(name, at);
 		go.AddComponent<Animation>().AddClip(Host.MakeAnimationClip(idleClip, 2f, WrapMode.Loop), idleClip);
 		GameObject aware = Child(go, "Awareness");
 		aware.AddComponent<Awareness>().AwareOfLayer = 1 << PlayerLayer;
@@ -165,11 +108,8 @@ public abstract class LeaderTest : GameTest
 	/// <summary>A body lying at `at`: a trigger with a touch sensor that feels the player.</summary>
 	protected static GameObject Body(string name, Vector3 at)
 	{
-		GameObject go = new GameObject(name);
-		go.transform.position = at;
-		BoxCollider box = go.AddComponent<BoxCollider>();
-		box.isTrigger = true;
-		box.size = new Vector3(1, 0.5f, 1);
+		GameObject go = Obj(name, at);
+		Box(go, new Vector3(1, 0.5f, 1), 0).isTrigger = true;
 		go.AddComponent<TouchSensor>().CanTouchLayer = 1 << PlayerLayer;
 		return go;
 	}
@@ -191,12 +131,6 @@ public abstract class LeaderTest : GameTest
 		WalkTo(Near);
 	}
 
-	/// <summary>The text an open box shows and waits on: the player's if open, else the NPC's.</summary>
-	protected string Shown(TextDialog box)
-	{
-		return box.textLabel.gameObject.activeInHierarchy ? box.textLabel.text : null;
-	}
-
 	/// <summary>Waits until a box shows the line `id`, checks the speaker's name, and taps to go on.</summary>
 	protected void Hear(string id, string speaker = null)
 	{
@@ -209,14 +143,7 @@ public abstract class LeaderTest : GameTest
 	}
 
 	/// <summary>The answers the player's box offers now, top to bottom.</summary>
-	protected string[] Offered()
-	{
-		List<string> shown = new List<string>();
-		foreach (UILabel l in new[] { playerBox.labelA, playerBox.labelB, playerBox.labelC })
-			if (l.gameObject.activeInHierarchy)
-				shown.Add(l.text);
-		return shown.ToArray();
-	}
+	protected string[] Offered() { return Offered(playerBox); }
 
 	/// <summary>Waits for the answers, clicks the one reading line `id` (NGUI sends its toggle OnClick), and returns what was offered.</summary>
 	protected string[] Choose(string id)

@@ -2,7 +2,6 @@
 // scene holds, with the fields the scene sets, and keeps handles for the test to read.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using UnityEngine;
 
 public abstract class MapJournalTest : GameTest
@@ -13,51 +12,6 @@ public abstract class MapJournalTest : GameTest
 	protected PlayerDialog pd;
 	protected Player_Selrora player;
 
-	/// <summary>Statics a new process starts with, which an earlier test's scene may have left set.</summary>
-	protected MapJournalTest()
-	{
-		PauseSystem.UnPause();
-		PauseSystem.DisablePlayerInput = false;
-	}
-
-	protected static TextAsset Data(string file) { return new TextAsset(File.ReadAllText(Path.Combine(Root, "data", file))); }
-
-	protected static GameObject Child(GameObject parent, string name, Vector3 local = default(Vector3))
-	{
-		GameObject go = new GameObject(name);
-		go.transform.parent = parent.transform;
-		go.transform.localPosition = local;
-		return go;
-	}
-
-	protected static GameObject Obj(string name, Vector3 at)
-	{
-		GameObject go = new GameObject(name);
-		go.transform.position = at;
-		return go;
-	}
-
-	protected static Waypoint Wp(string name, float x, float z, Waypoint next = null)
-	{
-		Waypoint wp = Obj(name, new Vector3(x, 0, z)).AddComponent<Waypoint>();
-		wp.NextWaypoint = next;
-		return wp;
-	}
-
-	protected static BoxCollider Box(GameObject go, Vector3 size, int layer)
-	{
-		go.layer = layer;
-		BoxCollider box = go.AddComponent<BoxCollider>();
-		box.size = size;
-		return box;
-	}
-
-	protected static void AddEmptyScenes(params string[] names)
-	{
-		foreach (string name in names)
-			Host.AddScene(name, () => { });
-	}
-
 	protected static void SetCompleted(params int[] camps)
 	{
 		foreach (int camp in camps)
@@ -67,7 +21,7 @@ public abstract class MapJournalTest : GameTest
 	/// <summary>The touch hub and a camera whose repeater forwards taps to the colliders on the given layers.</summary>
 	protected void Touch(Vector3 camAt, Quaternion camRot, float size, int pickable)
 	{
-		new GameObject("solriniaTouch").AddComponent<solriniaTouch>();
+		BuildTouch();
 		GameObject c = Obj("CollectionLevelCamera", camAt);
 		c.transform.rotation = camRot;
 		cam = c.AddComponent<Camera>();
@@ -93,7 +47,7 @@ public abstract class MapJournalTest : GameTest
 	{
 		Host.AddScene("MapScene", () =>
 		{
-			solriniaTouch touch = new GameObject("solriniaTouch").AddComponent<solriniaTouch>();
+			solriniaTouch touch = BuildTouch();
 			GameObject tap = new GameObject("MapTap");
 			tap.AddComponent<MapTap>();
 			touch.receiverObjects.Add(tap);
@@ -200,23 +154,10 @@ public abstract class MapJournalTest : GameTest
 
 	// ---- characters and dialogs ----
 
-	static T Dialog<T>(string name) where T : TextDialog
-	{
-		GameObject go = new GameObject(name);
-		T d = go.AddComponent<T>();
-		d.CameraMountRoot = Child(go, "Mount").transform;
-		GameObject mount = d.CameraMountRoot.gameObject;
-		d.background = Child(mount, "Background").AddComponent<UISprite>();
-		d.thumbnail = Child(mount, "Thumbnail").AddComponent<UISprite>();
-		d.nameLabel = Child(mount, "Name").AddComponent<UILabel>();
-		d.textLabel = Child(mount, "Text").AddComponent<UILabel>();
-		return d;
-	}
-
 	protected void Dialogs()
 	{
-		npc = Dialog<NPCDialog>("NPCDialog");
-		pd = Dialog<PlayerDialog>("PlayerDialog");
+		npc = Dialog<NPCDialog>("NPCDialog", "Mount");
+		pd = Dialog<PlayerDialog>("PlayerDialog", "Mount");
 		GameObject mount = pd.CameraMountRoot.gameObject;
 		pd.anchorA = Child(mount, "AnchorA").AddComponent<UIAnchor>();
 		pd.anchorB = Child(mount, "AnchorB").AddComponent<UIAnchor>();
@@ -229,21 +170,9 @@ public abstract class MapJournalTest : GameTest
 		pd.choiceC = pd.labelC.gameObject.AddComponent<UIToggle>();
 	}
 
-	protected static Animation Model(GameObject owner, params string[] clips)
-	{
-		GameObject model = Child(owner, "Model");
-		model.AddComponent<MeshRenderer>();
-		Animation anim = model.AddComponent<Animation>();
-		foreach (string clip in clips)
-			anim.AddClip(Host.MakeAnimationClip(clip, 0.5f), clip);
-		return anim;
-	}
-
 	protected static Player_Selrora Player(Vector3 at)
 	{
-		GameObject go = Obj("Player", at);
-		go.tag = "Player";
-		go.layer = PlayerLayer;
+		GameObject go = PlayerObject(at, PlayerLayer);
 		go.AddComponent<CharacterController>();
 		go.AddComponent<CharacterMotor>();
 		go.AddComponent<CapsuleCollider>();
@@ -275,27 +204,11 @@ public abstract class MapJournalTest : GameTest
 		Child(go, "Shadow").AddComponent<ShadowController>().gameObject.AddComponent<MeshRenderer>();
 	}
 
-	/// <summary>A trigger sphere on a child that senses the player (or the given layers).</summary>
-	protected static Awareness Senses(GameObject owner, float radius, int layers = 1 << PlayerLayer)
-	{
-		GameObject a = Child(owner, "Awareness");
-		a.layer = owner.layer;
-		SphereCollider sphere = a.AddComponent<SphereCollider>();
-		sphere.isTrigger = true;
-		sphere.radius = radius;
-		Awareness aw = a.AddComponent<Awareness>();
-		aw.AwareOfLayer = layers;
-		aw.verbose = false;
-		return aw;
-	}
-
 	/// <summary>A collection level's ground, a top-down camera and the touch hub.</summary>
 	protected void Field()
 	{
 		Touch(new Vector3(0, 50, 10), Quaternion.Euler(90, 0, 0), 30, 1 << PickupLayer | 1 << ZombieLayer | 1 << GroundLayer);
-		GameObject ground = Obj("Ground", new Vector3(0, -1.7f, 0));
-		Box(ground, new Vector3(200, 1, 200), GroundLayer);
-		ground.AddComponent<CollectionLevel_GroundTouch>();
+		Ground(new Vector3(0, -1.7f, 0), new Vector3(200, 1, 200), GroundLayer);
 		Dialogs();
 	}
 
@@ -336,7 +249,7 @@ public abstract class MapJournalTest : GameTest
 			a.layer = NpcLayer;
 			a.AddComponent<CharacterController>();
 			Model(a, "idle", "walk");
-			Senses(a, 3);
+			Senses(a, 3, 1 << PlayerLayer, a.layer);
 			ash = a.AddComponent<Tutorial_Ash>();
 			ash.AshDialogue = Data("AshDialogue.tsv");
 			ash.state = Tutorial_Ash.State.StageA;
@@ -348,7 +261,7 @@ public abstract class MapJournalTest : GameTest
 				boom.ExplodeSound = Host.MakeAudioClip("boom", 1f);
 				boom.ExplosionSphere = Child(go, "ExplosionSphere");
 				boom.ExplosionSphere.AddComponent<MeshRenderer>();
-				Senses(boom.ExplosionSphere, 0.5f, 1 << ZombieLayer);
+				Senses(boom.ExplosionSphere, 0.5f, 1 << ZombieLayer, boom.ExplosionSphere.layer);
 				boom.ExplosionSphere.SetActive(false);
 			});
 			ash.FuelCan = fuelCan;
@@ -398,7 +311,7 @@ public abstract class MapJournalTest : GameTest
 		Host.AddScene("CollectionLevel_FinalLevel", () =>
 		{
 			Field();
-			hud = Hud();
+			hud = BuildHud();
 			player = Player(Vector3.zero);
 			scores = new GameObject("HighScores").AddComponent<HighScores>();
 			GameObject rig = Obj("RailCamera", new Vector3(0, 10, 0));
@@ -408,7 +321,7 @@ public abstract class MapJournalTest : GameTest
 			Child(rig, "CameraOrienter").AddComponent<CameraOrienter>();
 			GameObject m = Obj("OrezomMotel", new Vector3(0, 0, 15));
 			m.layer = NpcLayer;
-			Senses(m, 2);
+			Senses(m, 2, 1 << PlayerLayer, m.layer);
 			motel = m.AddComponent<OrezomMotel>();
 			motel.EndGameData = Data("MotelEnding.tsv");
 			motel.CameraRoot = rig;
@@ -431,20 +344,6 @@ public abstract class MapJournalTest : GameTest
 			else
 				TapAt(new Vector3(0, 0, 14));
 		});
-	}
-
-	protected HUD2DOverlay Hud()
-	{
-		HUD2DOverlay hud = new GameObject("HUD2DOverlay").AddComponent<HUD2DOverlay>();
-		GameObject texture = Child(hud.gameObject, "Texture");
-		hud.texture = texture.AddComponent<UITexture>();
-		hud.textureTween = texture.AddComponent<TweenColor>();
-		hud.textureTween.enabled = false;
-		GameObject label = Child(hud.gameObject, "Label");
-		hud.label = label.AddComponent<UILabel>();
-		hud.labelTween = label.AddComponent<TweenColor>();
-		hud.labelTween.enabled = false;
-		return hud;
 	}
 
 	/// <summary>

@@ -16,7 +16,6 @@ public class MapJournalTests : MapJournalTest
 	public void MapTruckLeavesOneCampAndArrivesAtTheNext()
 	{
 		AddMapScene();
-		AddEmptyScenes("CampSite6", "CampSite7", "DrivingLevel");
 		StartGame();
 		PlayerInfo.CampSite = 6;
 		SetCompleted(1, 3, 6);
@@ -195,7 +194,6 @@ public class MapJournalTests : MapJournalTest
 	public void FinalLevelMotelEndsTheGameWithDeathSubmitsTheScoreAndLoadsTheEnding()
 	{
 		AddFinalLevel();
-		AddEmptyScenes("DrivingLevel_EndGame");
 		StartGame();
 		PlayerInfo.Name = "Kim";
 		PlayerInfo.CampSite = 18;
@@ -225,7 +223,6 @@ public class MapJournalTests : MapJournalTest
 	public void FinalLevelWithPagesMissingSkipsDeathAndScoresTheCampsCleared()
 	{
 		AddFinalLevel();
-		AddEmptyScenes("DrivingLevel_EndGame");
 		StartGame();
 		PlayerInfo.Name = "Kim";
 		PlayerInfo.CampSite = 18;

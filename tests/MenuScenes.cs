@@ -1,20 +1,12 @@
 // Scene builders for the menu tests: the objects the main menu, name entry, game-over, ending and
 // lobby scenes hold, with the skeleton carrying the music player as the game keeps it.
-using System;
-using System.IO;
-using System.Linq;
 using UnityEngine;
 using Object = UnityEngine.Object;
 
-public abstract class MenuTest : GameTest, IDisposable
+public abstract class MenuTest : GameTest
 {
-	// The scenes these tests only arrive at: empty here, whatever other test classes built in them.
-	static readonly string[] Arrivals = { "ClearScene", "MapScene", "DrivingLevel", "CampSite1", "CampSite5", "CampSite8", "CampSite17",
-		"CampSite18", "CollectionLevel_City", "CollectionLevel_Desert", "CollectionLevel_TutorialScene", "CoopScene", "LobbyScene" };
-	static readonly string[] Built = { "MainMenuScene", "NewGameScene", "FailureScene", "DrivingLevel_EndGame" };
-
 	protected const int ButtonLayer = 8;
-	protected static readonly TextAsset EndGameSheet = new TextAsset(File.ReadAllText(Path.Combine(Root, "data", "EndGame.tsv")));
+	protected static readonly TextAsset EndGameSheet = Data("EndGame.tsv");
 
 	protected MenuTest()
 	{
@@ -40,20 +32,10 @@ public abstract class MenuTest : GameTest, IDisposable
 			player.Storyline = Host.MakeAudioClip("Storyline", 60f);
 			player.Winning = Host.MakeAudioClip("Winning", 60f);
 		});
-		foreach (string s in Arrivals)
-			Host.AddScene(s, () => { });
 		Host.AddScene("MainMenuScene", MainMenu);
 		Host.AddScene("NewGameScene", NewGame);
 		Host.AddScene("FailureScene", Failure);
 		Host.AddScene("DrivingLevel_EndGame", Ending);
-	}
-
-	void IDisposable.Dispose()
-	{
-		// The scenes go back to empty ones, so other test classes load what they expect.
-		foreach (string s in Arrivals.Concat(Built))
-			Host.AddScene(s, () => { });
-		Dispose();
 	}
 
 	protected static MusicPlayer Music { get { return Object.FindObjectOfType<MusicPlayer>(); } }
@@ -76,19 +58,13 @@ public abstract class MenuTest : GameTest, IDisposable
 		return cam;
 	}
 
-	static GameObject Node(string name, float x, float y, float z)
-	{
-		GameObject go = new GameObject(name);
-		go.transform.position = new Vector3(x, y, z);
-		return go;
-	}
+	static GameObject Node(string name, float x, float y, float z) { return Obj(name, new Vector3(x, y, z)); }
 
 	/// <summary>A tappable object: a collider on the pickable layer, ten units in front of the view.</summary>
 	static GameObject Button(string name, float x, float y)
 	{
 		GameObject go = Node(name, x, y, 10f);
-		go.layer = ButtonLayer;
-		go.AddComponent<BoxCollider>().size = new Vector3(2f, 1f, 0.2f);
+		Box(go, new Vector3(2f, 1f, 0.2f), ButtonLayer);
 		return go;
 	}
 

@@ -4,6 +4,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using static GameTest;
 
 public class PlayLevel
 {
@@ -34,18 +35,9 @@ public class PlayLevel
 		l.Alien = Host.Prefab("Alien", go => MakeZombie(go, 3f).IsAlien = true);
 		l.footstep = Host.MakeAudioClip("step", 0.1f);
 		Host.AddScene(Scene, () => { l.Build(playerAt); if (extras != null) extras(l); });
-		Host.AddScene("FailureScene", () => { });
 		Host.StartScene(Scene);
 		Host.Step();
 		return l;
-	}
-
-	public static GameObject Child(GameObject parent, string name)
-	{
-		GameObject go = new GameObject(name);
-		go.transform.parent = parent.transform;
-		go.transform.localPosition = Vector3.zero;
-		return go;
 	}
 
 	static AudioClip Clip(string name) { return Host.MakeAudioClip(name, 0.2f); }
@@ -53,16 +45,11 @@ public class PlayLevel
 	void Build(Vector3 playerAt)
 	{
 		new GameObject("PauseSystem").AddComponent<PauseSystem>();
-		solriniaTouch touch = new GameObject("solriniaTouch").AddComponent<solriniaTouch>();
-
-		GameObject ground = new GameObject("Ground");
-		ground.transform.position = new Vector3(0, -0.5f, 0);
-		ground.AddComponent<BoxCollider>().size = new Vector3(100, 1, 100);
-		ground.AddComponent<CollectionLevel_GroundTouch>();
+		BuildTouch();
+		Ground(new Vector3(0, -0.5f, 0), new Vector3(100, 1, 100), 0);
 
 		// The camera rig follows the player; its camera looks straight down (screen up = world +z).
-		GameObject rig = new GameObject("CameraRig");
-		rig.transform.position = new Vector3(playerAt.x, 0, playerAt.z);
+		GameObject rig = Obj("CameraRig", new Vector3(playerAt.x, 0, playerAt.z));
 		rig.AddComponent<SmoothFollow>();
 		GameObject camGo = Child(rig, "CollectionLevelCamera");
 		camGo.tag = "MainCamera";
@@ -74,8 +61,7 @@ public class PlayLevel
 		camGo.AddComponent<solriniaTouchRepeater>().PickableLayer = 1 | 1 << ZombieLayer | 1 << PickupLayer;
 
 		// The HUD: its own camera whose repeater picks the UI layer; 1 unit = 1 pixel.
-		GameObject hud = new GameObject("HudCamera");
-		hud.transform.position = new Vector3(2000, 0, -10);
+		GameObject hud = Obj("HudCamera", new Vector3(2000, 0, -10));
 		hudCam = hud.AddComponent<Camera>();
 		hudCam.orthographic = true;
 		hudCam.orthographicSize = 384;
@@ -99,10 +85,8 @@ public class PlayLevel
 
 	GameObject Button(string name, float x)
 	{
-		GameObject b = new GameObject(name);
-		b.layer = UILayer;
-		b.transform.position = new Vector3(2000 + x - 512, 50 - 384, 0);
-		b.AddComponent<BoxCollider>().size = new Vector3(60, 60, 1);
+		GameObject b = Obj(name, new Vector3(2000 + x - 512, 50 - 384, 0));
+		Box(b, new Vector3(60, 60, 1), UILayer);
 		b.AddComponent<UIResourceBttnTapResponse>();
 		return b;
 	}
@@ -136,10 +120,7 @@ public class PlayLevel
 
 	void BuildPlayer(Vector3 at)
 	{
-		GameObject p = new GameObject("Player");
-		p.tag = "Player";
-		p.layer = PlayerLayer;
-		p.transform.position = at;
+		GameObject p = PlayerObject(at, PlayerLayer);
 		p.AddComponent<CharacterController>();
 		p.AddComponent<CharacterMotor>();
 		p.AddComponent<Rigidbody>().isKinematic = true;
@@ -148,9 +129,7 @@ public class PlayLevel
 		sensor.CanTouchLayer = 1 << PickupLayer;
 		p.AddComponent<FootstepHandler>().sounds = new AudioClip[] { footstep };
 		player = p.AddComponent<Player_Selrora>();
-		GameObject model = Child(p, "Model");
-		model.AddComponent<MeshRenderer>();
-		model.AddComponent<Animation>();
+		GameObject model = Model(p).gameObject;
 		player.skinSwapper = model.AddComponent<SelroraSkinSwapper>();
 		BodyController body = model.AddComponent<BodyController>();
 		body.ForestBody = Child(model, "ForestBody");
@@ -175,17 +154,11 @@ public class PlayLevel
 
 	void BuildDialog()
 	{
-		GameObject d = new GameObject("PlayerDialog");
-		dialog = d.AddComponent<PlayerDialog>();
-		GameObject mount = Child(d, "CameraMountRoot");
-		dialog.CameraMountRoot = mount.transform;
-		dialog.background = Child(mount, "Background").AddComponent<UISprite>();
-		dialog.thumbnail = Child(mount, "Thumbnail").AddComponent<UISprite>();
-		dialog.nameLabel = Child(mount, "Name").AddComponent<UILabel>();
-		dialog.textLabel = Child(mount, "Text").AddComponent<UILabel>();
-		dialog.anchorA = Child(mount, "A").AddComponent<UIAnchor>();
-		dialog.anchorB = Child(mount, "B").AddComponent<UIAnchor>();
-		dialog.anchorC = Child(mount, "C").AddComponent<UIAnchor>();
+		dialog = Dialog<PlayerDialog>("PlayerDialog");
+		GameObject mount = dialog.CameraMountRoot.gameObject;
+		dialog.anchorA = Child<UIAnchor>(mount, "A");
+		dialog.anchorB = Child<UIAnchor>(mount, "B");
+		dialog.anchorC = Child<UIAnchor>(mount, "C");
 	}
 
 	/// <summary>What the player reads: the dialog's line while it is shown, else empty.</summary>
@@ -243,29 +216,19 @@ public class PlayLevel
 		models.AddComponent<ZomSwitcher>();
 		Child(models, "ZombieA");
 		Child(models, "ZombieB");
-		GameObject aware = Child(z, "Awareness");
-		aware.layer = 2;
-		SphereCollider s = aware.AddComponent<SphereCollider>();
-		s.isTrigger = true;
-		s.radius = awareness;
-		Awareness a = aware.AddComponent<Awareness>();
-		a.AwareOfLayer = 1 << PlayerLayer;
-		a.verbose = false;
+		Senses(z, awareness, 1 << PlayerLayer, 2);
 		return zombie;
 	}
 
 	public static global::Zombie Zombie(string name, Vector3 at, float awareness)
 	{
-		GameObject z = new GameObject(name);
-		z.transform.position = at;
-		return MakeZombie(z, awareness);
+		return MakeZombie(Obj(name, at), awareness);
 	}
 
 	/// <summary>The camp-10 tile: two traps with their lights and an alarm watching the tile.</summary>
 	public static WarningAlertController TrapTile(Vector3 center, float halfWidth, Vector3 trapA, Vector3 trapB)
 	{
-		GameObject tile = new GameObject("TrapTile");
-		tile.transform.position = center;
+		GameObject tile = Obj("TrapTile", center);
 		WarningAlertController w = tile.AddComponent<WarningAlertController>();
 		GameObject area = Child(tile, "TileAwareness");
 		area.layer = 2;
@@ -287,14 +250,7 @@ public class PlayLevel
 		GameObject t = Child(tile, name);
 		t.transform.position = at;
 		ZombieTrap trap = t.AddComponent<ZombieTrap>();
-		GameObject aware = Child(t, "Awareness");
-		aware.layer = 2;
-		SphereCollider s = aware.AddComponent<SphereCollider>();
-		s.isTrigger = true;
-		s.radius = 1f;
-		Awareness a = aware.AddComponent<Awareness>();
-		a.AwareOfLayer = 1 << ZombieLayer;
-		a.verbose = false;
+		Senses(t, 1f, 1 << ZombieLayer, 2);
 		return trap;
 	}
 

@@ -306,11 +306,10 @@ public class PlayTests : GameTest
 		Zombie z = null;
 		PlayLevel.Load(new Vector3(0, 1, 0), lv =>
 		{
-			can = new GameObject("FuelCanFireBomb").AddComponent<ExplodingFuel>();
-			can.transform.position = new Vector3(4, 0.25f, 0);
+			can = Obj("FuelCanFireBomb", new Vector3(4, 0.25f, 0)).AddComponent<ExplodingFuel>();
 			can.ExplosionPrefab = lv.FirePit;
-			can.smallParticleFire = PlayLevel.Child(can.gameObject, "SmallFire");
-			can.largeParticleFire = PlayLevel.Child(can.gameObject, "LargeFire");
+			can.smallParticleFire = Child(can.gameObject, "SmallFire");
+			can.largeParticleFire = Child(can.gameObject, "LargeFire");
 			can.smallParticleFire.SetActive(false);
 			can.largeParticleFire.SetActive(false);
 			z = PlayLevel.Zombie("Zombie", new Vector3(5.5f, 1, 0), 1f);
