@@ -23,7 +23,7 @@ public class GA_Design
 
 public class GA_User
 {
-	public enum Gender { Unknown, Male, Female }
+	public enum Gender { Unknown }
 
 	public void NewUser(Gender gender, int? birthYear, int? friendCount)
 	{

@@ -11,9 +11,6 @@ public abstract class UITweener : MonoBehaviour
 	float factor;
 	bool forward = true;
 
-	/// <summary>How far the tween has run, 0 at from, 1 at to.</summary>
-	public float tweenFactor { get { return factor; } }
-
 	protected abstract void OnUpdate(float factor);
 
 	void Update()
@@ -41,7 +38,6 @@ public abstract class UITweener : MonoBehaviour
 	}
 
 	public void PlayForward() { Play(true); }
-	public void PlayReverse() { Play(false); }
 }
 
 public class TweenColor : UITweener

@@ -29,7 +29,6 @@ namespace PreviewLabs
 		public static int GetInt(string key, int defaultValue) { string v = Get(key); return v == null ? defaultValue : int.Parse(v, Invariant); }
 		public static void SetInt(string key, int value) { Values[key] = value.ToString(Invariant); }
 
-		public static float GetFloat(string key) { return GetFloat(key, 0f); }
 		public static float GetFloat(string key, float defaultValue) { string v = Get(key); return v == null ? defaultValue : float.Parse(v, Invariant); }
 		public static void SetFloat(string key, float value) { Values[key] = value.ToString("R", Invariant); }
 

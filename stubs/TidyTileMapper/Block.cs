@@ -16,7 +16,6 @@ public class Block : MonoBehaviour
 	/// <summary>The cell the block sits in, set when it is added to a map.</summary>
 	public int x { get; internal set; }
 	public int y { get; internal set; }
-	public int depth { get; internal set; }
 	public BlockMap blockMap { get; internal set; }
 
 	/// <summary>Chooses the variation shown from the next refresh of this block on.</summary>

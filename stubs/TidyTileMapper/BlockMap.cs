@@ -10,7 +10,6 @@ public class BlockMap : MonoBehaviour
 	public enum GrowthAxis { XUp_ZUp }
 
 	public Vector3 blockSize = Vector3.one;
-	public GrowthAxis growthAxis = GrowthAxis.XUp_ZUp;
 	public int width, height;
 
 	[NonSerialized] Dictionary<(int, int, int), Block> blocks = new Dictionary<(int, int, int), Block>();
@@ -83,7 +82,6 @@ public class BlockMap : MonoBehaviour
 		block.transform.position = PositionOf(x, y, depth);
 		block.x = x;
 		block.y = y;
-		block.depth = depth;
 		block.blockMap = this;
 		blocks[(x, y, depth)] = block;
 		changed.Add((x, y, depth));

@@ -14,7 +14,6 @@ namespace DopplerInteractive.TidyTileMapper.Utilities
 			map.blockSize = blockSize;
 			map.width = width;
 			map.height = height;
-			map.growthAxis = growthAxis;
 			return map;
 		}
 

@@ -8,7 +8,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
+	public enum WrapMode { Default = 0, Loop = 2, PingPong = 4, ClampForever = 8 }
 
 	public class AnimationClip : Object
 	{
@@ -39,11 +39,11 @@ namespace UnityEngine
 		bool playing;
 		float position, mark;
 
-		internal AnimationState(string name, AnimationClip clip, WrapMode wrapMode)
+		internal AnimationState(string name, AnimationClip clip)
 		{
 			this.name = name;
 			this.clip = clip;
-			this.wrapMode = clip.wrapMode != WrapMode.Default ? clip.wrapMode : wrapMode;
+			wrapMode = clip.wrapMode;
 		}
 
 		bool Loops { get { return wrapMode == WrapMode.Loop || wrapMode == WrapMode.PingPong || wrapMode == WrapMode.ClampForever; } }
@@ -89,12 +89,6 @@ namespace UnityEngine
 			}
 		}
 
-		public float normalizedTime
-		{
-			get { return length > 0f ? time / length : 0f; }
-			set { time = value * length; }
-		}
-
 		public bool enabled
 		{
 			get
@@ -113,8 +107,6 @@ namespace UnityEngine
 				}
 			}
 		}
-
-		public float weight { get { return enabled ? 1f : 0f; } }
 
 		/// <summary>Plays on from where it is; from the start if it was over or `rewind` is asked.</summary>
 		internal void Start(bool rewind)
@@ -136,9 +128,6 @@ namespace UnityEngine
 
 	public class Animation : Behaviour
 	{
-		/// <summary>The clip Play() with no name plays.</summary>
-		public AnimationClip clip;
-		WrapMode defaultWrap;
 		List<AnimationClip> clips = new List<AnimationClip>();
 		List<string> clipNames = new List<string>();
 		[NonSerialized] List<AnimationState> states;
@@ -152,7 +141,7 @@ namespace UnityEngine
 				{
 					states = new List<AnimationState>();
 					for (int i = 0; i < clips.Count; i++)
-						states.Add(new AnimationState(clipNames[i], clips[i], defaultWrap));
+						states.Add(new AnimationState(clipNames[i], clips[i]));
 				}
 				return states;
 			}
@@ -187,21 +176,7 @@ namespace UnityEngine
 			}
 			clips.Add(newClip);
 			clipNames.Add(newName);
-			States.Add(new AnimationState(newName, newClip, defaultWrap));
-		}
-
-		public int GetClipCount() { return clips.Count; }
-
-		/// <summary>Sets the wrap mode of every state now here and of those added later.</summary>
-		public WrapMode wrapMode
-		{
-			get { return defaultWrap; }
-			set
-			{
-				defaultWrap = value;
-				foreach (AnimationState s in States)
-					s.wrapMode = value;
-			}
+			States.Add(new AnimationState(newName, newClip));
 		}
 
 		public bool isPlaying { get { return States.Exists(s => s.enabled); } }
@@ -209,16 +184,6 @@ namespace UnityEngine
 		{
 			AnimationState s = Find(name);
 			return s != null && s.enabled;
-		}
-
-		/// <summary>Plays the default clip.</summary>
-		public bool Play()
-		{
-			if (clip == null)
-				return false;
-			if (Find(clip.name) == null)
-				AddClip(clip, clip.name);
-			return Play(clip.name);
 		}
 
 		/// <summary>Plays the named state; the others on its layer stop.</summary>
@@ -233,19 +198,12 @@ namespace UnityEngine
 		}
 
 		/// <summary>As Play: the fade itself is not rebuilt, the named state takes over at once.</summary>
-		public void CrossFade(string name) { Play(name); }
 		public void CrossFade(string name, float fadeLength) { Play(name); }
 
 		/// <summary>Stops and rewinds every state.</summary>
 		public void Stop()
 		{
 			foreach (AnimationState s in States)
-				s.Stop();
-		}
-		public void Stop(string name)
-		{
-			AnimationState s = Find(name);
-			if (s != null)
 				s.Stop();
 		}
 	}

@@ -31,13 +31,11 @@ namespace UnityEngine
 			if (!Slab(ray.origin, ray.direction, b.min, b.max, out t0, out t1) || t1 < 0f || t0 > maxDistance)
 				return false;
 			float t;
-			Vector3 n;
-			if (!Cast(ray, out t, out n) || t > maxDistance)
+			if (!Cast(ray, out t) || t > maxDistance)
 				return false;
 			hitInfo.hitCollider = this;
 			hitInfo.hitDistance = t;
 			hitInfo.hitPoint = ray.GetPoint(t);
-			hitInfo.hitNormal = n;
 			return true;
 		}
 
@@ -86,8 +84,8 @@ namespace UnityEngine
 		}
 		/// <summary>The point of the collider nearest a world point.</summary>
 		internal abstract Vector3 Closest(Vector3 p);
-		/// <summary>Where the ray enters the shape (not from inside), with the surface normal there.</summary>
-		internal abstract bool Cast(Ray ray, out float t, out Vector3 normal);
+		/// <summary>Where the ray enters the shape (not from inside).</summary>
+		internal abstract bool Cast(Ray ray, out float t);
 		/// <summary>Sphere and capsule shapes: the world segment and radius they sweep around.</summary>
 		internal virtual bool Round(out Vector3 a, out Vector3 b, out float r)
 		{
@@ -161,14 +159,8 @@ namespace UnityEngine
 		/// <summary>Where a ray crosses a box of the given min and max; false if it does not.</summary>
 		internal static bool Slab(Vector3 o, Vector3 d, Vector3 min, Vector3 max, out float t0, out float t1)
 		{
-			int axis;
-			return Slab(o, d, min, max, out t0, out t1, out axis);
-		}
-		internal static bool Slab(Vector3 o, Vector3 d, Vector3 min, Vector3 max, out float t0, out float t1, out int axis)
-		{
 			t0 = float.NegativeInfinity;
 			t1 = float.PositiveInfinity;
-			axis = 0;
 			for (int i = 0; i < 3; i++)
 			{
 				if (Math.Abs(d[i]) < 1e-12f)
@@ -185,20 +177,16 @@ namespace UnityEngine
 					b = s;
 				}
 				if (a > t0)
-				{
 					t0 = a;
-					axis = i;
-				}
 				t1 = Math.Min(t1, b);
 			}
 			return t0 <= t1;
 		}
 
 		/// <summary>Ray against a round shape by stepping the distance to its surface (convex, so it lands on the first hit).</summary>
-		internal bool MarchRound(Ray ray, Vector3 a, Vector3 b, float r, out float t, out Vector3 normal)
+		internal bool MarchRound(Ray ray, out float t)
 		{
 			t = 0f;
-			normal = Vector3.zero;
 			if (Distance(ray.origin) < 0f)
 				return false;
 			float t0, t1;
@@ -211,10 +199,7 @@ namespace UnityEngine
 				Vector3 p = ray.GetPoint(t);
 				float d = Distance(p);
 				if (d < 1e-5f)
-				{
-					normal = (p - ClosestOnSegment(a, b, p)).normalized;
 					return true;
-				}
 				t += d;
 			}
 			return false;
@@ -285,7 +270,7 @@ namespace UnityEngine
 			return c + rot * q;
 		}
 
-		internal override bool Cast(Ray ray, out float t, out Vector3 normal)
+		internal override bool Cast(Ray ray, out float t)
 		{
 			Vector3 c, h;
 			Quaternion rot;
@@ -293,13 +278,8 @@ namespace UnityEngine
 			Quaternion inv = Quaternion.Inverse(rot);
 			Vector3 o = inv * (ray.origin - c), d = inv * ray.direction;
 			float t1;
-			int axis;
-			normal = Vector3.zero;
-			if (!Slab(o, d, -h, h, out t, out t1, out axis) || t < 0f)
+			if (!Slab(o, d, -h, h, out t, out t1) || t < 0f)
 				return false;
-			Vector3 n = Vector3.zero;
-			n[axis] = d[axis] > 0f ? -1f : 1f;
-			normal = rot * n;
 			return true;
 		}
 	}
@@ -354,13 +334,12 @@ namespace UnityEngine
 			return d.magnitude <= r ? p : a + d.normalized * r;
 		}
 
-		internal override bool Cast(Ray ray, out float t, out Vector3 normal)
+		internal override bool Cast(Ray ray, out float t)
 		{
 			Vector3 c, b;
 			float r;
 			Round(out c, out b, out r);
 			t = 0f;
-			normal = Vector3.zero;
 			Vector3 oc = ray.origin - c;
 			float half = Vector3.Dot(oc, ray.direction);
 			float rest = oc.sqrMagnitude - r * r;
@@ -370,7 +349,6 @@ namespace UnityEngine
 			t = -half - (float)Math.Sqrt(disc);
 			if (t < 0f)
 				return false;
-			normal = (ray.GetPoint(t) - c).normalized;
 			return true;
 		}
 	}
@@ -405,13 +383,7 @@ namespace UnityEngine
 
 		internal override float Distance(Vector3 p) { return RoundDistance(this, p); }
 		internal override Vector3 Closest(Vector3 p) { return RoundClosest(this, p); }
-		internal override bool Cast(Ray ray, out float t, out Vector3 normal)
-		{
-			Vector3 a, b;
-			float r;
-			Round(out a, out b, out r);
-			return MarchRound(ray, a, b, r, out t, out normal);
-		}
+		internal override bool Cast(Ray ray, out float t) { return MarchRound(ray, out t); }
 
 		internal static Bounds RoundBounds(Vector3 a, Vector3 b, float r)
 		{
@@ -479,13 +451,7 @@ namespace UnityEngine
 		}
 		internal override float Distance(Vector3 p) { return CapsuleCollider.RoundDistance(this, p); }
 		internal override Vector3 Closest(Vector3 p) { return CapsuleCollider.RoundClosest(this, p); }
-		internal override bool Cast(Ray ray, out float t, out Vector3 normal)
-		{
-			Vector3 a, b;
-			float r;
-			Round(out a, out b, out r);
-			return MarchRound(ray, a, b, r, out t, out normal);
-		}
+		internal override bool Cast(Ray ray, out float t) { return MarchRound(ray, out t); }
 
 		/// <summary>Moves by motion, then sends OnControllerColliderHit for each solid collider touched.</summary>
 		public CollisionFlags Move(Vector3 motion)
@@ -524,9 +490,6 @@ namespace UnityEngine
 				flags |= normal.y > 0.5f ? CollisionFlags.Below : normal.y < -0.5f ? CollisionFlags.Above : CollisionFlags.Sides;
 				ControllerColliderHit hit = new ControllerColliderHit();
 				hit.other = c;
-				hit.hitPoint = point;
-				hit.hitNormal = normal;
-				hit.direction = motion.normalized;
 				Engine.Send(gameObject, "OnControllerColliderHit", hit);
 				if (destroyed || !Physics.Live(this))
 					break;

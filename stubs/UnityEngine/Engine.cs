@@ -30,13 +30,12 @@ namespace UnityEngine
 		{
 			internal MonoBehaviour owner;
 			internal string method;
-			internal float time, repeat;
-			internal Invocation(MonoBehaviour owner, string method, float time, float repeat)
+			internal float time;
+			internal Invocation(MonoBehaviour owner, string method, float time)
 			{
 				this.owner = owner;
 				this.method = method;
 				this.time = time;
-				this.repeat = repeat;
 			}
 		}
 
@@ -275,10 +274,7 @@ namespace UnityEngine
 			{
 				if (i.time > Time.time || !invokes.Contains(i))
 					continue;
-				if (i.repeat > 0f)
-					i.time += i.repeat;
-				else
-					invokes.Remove(i);
+				invokes.Remove(i);
 				if (!i.owner.destroyed && i.owner.gameObject.activeInHierarchy)
 					Call(i.owner, i.method);
 			}

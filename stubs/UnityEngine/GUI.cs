@@ -8,14 +8,11 @@ using System.Runtime.CompilerServices;
 
 namespace UnityEngine
 {
-	public class GUIStyle
-	{
-		public string name = string.Empty;
-	}
+	public class GUIStyle { }
 
 	public class GUISkin : ScriptableObject
 	{
-		public GUIStyle box = new GUIStyle { name = "box" };
+		public GUIStyle box = new GUIStyle();
 	}
 
 	public static class GUI

@@ -52,8 +52,7 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>Host side: runs one frame of the given length.</summary>
-		public static void Step(float deltaTime) { Engine.Step(deltaTime); }
+		/// <summary>Host side: runs one frame of 1/30 s.</summary>
 		public static void Step() { Engine.Step(1f / 30f); }
 
 		/// <summary>Host side: runs frames of 1/30 s for the given game time.</summary>

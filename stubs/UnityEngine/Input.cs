@@ -44,19 +44,6 @@ namespace UnityEngine
 		int mask;
 
 		public int value { get { return mask; } set { mask = value; } }
-
-		public static implicit operator int(LayerMask m) { return m.mask; }
 		public static implicit operator LayerMask(int i) { LayerMask m; m.mask = i; return m; }
-
-		public static int NameToLayer(string name) { return names.IndexOf(name); }
-		public static string LayerToName(int layer) { return layer >= 0 && layer < names.Count ? names[layer] : string.Empty; }
-		public static int GetMask(params string[] layerNames)
-		{
-			int m = 0;
-			foreach (string n in layerNames)
-				if (NameToLayer(n) >= 0)
-					m |= 1 << NameToLayer(n);
-			return m;
-		}
 	}
 }

@@ -18,7 +18,5 @@ namespace UnityEngine
 			m.scale = s;
 			return m;
 		}
-
-		public Vector3 MultiplyPoint(Vector3 p) { return translation + rotation * Vector3.Scale(scale, p); }
 	}
 }

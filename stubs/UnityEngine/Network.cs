@@ -9,7 +9,7 @@ using System.Linq;
 namespace UnityEngine
 {
 	public enum NetworkConnectionError { NoError = 0, ConnectionFailed = 15 }
-	public enum NetworkDisconnection { Disconnected = 19, LostConnection = 20 }
+	public enum NetworkDisconnection { Disconnected = 19 }
 
 	/// <summary>A game listed on the master server.</summary>
 	public class HostData

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Physics, Ray, RaycastHit, Bounds, ForceMode, Collision, ContactPoint,
+// Stand-in for UnityEngine.Physics, Ray, RaycastHit, Bounds, ForceMode, Collision,
 // ControllerColliderHit and CollisionFlags (Unity is not on these machines). Plain physics: rays
 // find the nearest collider; each fixed step moves the rigidbodies by their velocity (their joints'
 // drives first) and raises the trigger and collision messages of overlapping pairs. No gravity, no
@@ -32,14 +32,12 @@ namespace UnityEngine
 	public struct RaycastHit
 	{
 		internal Collider hitCollider;
-		internal Vector3 hitPoint, hitNormal;
+		internal Vector3 hitPoint;
 		internal float hitDistance;
 
 		public Collider collider { get { return hitCollider; } }
 		public Vector3 point { get { return hitPoint; } }
-		public Vector3 normal { get { return hitNormal; } }
 		public float distance { get { return hitDistance; } }
-		public Transform transform { get { return hitCollider == null ? null : hitCollider.transform; } }
 	}
 
 	/// <summary>An axis-aligned box in world space.</summary>
@@ -53,9 +51,6 @@ namespace UnityEngine
 			boxExtents = size * 0.5f;
 		}
 
-		public Vector3 center { get { return boxCenter; } set { boxCenter = value; } }
-		public Vector3 size { get { return boxExtents * 2f; } set { boxExtents = value * 0.5f; } }
-		public Vector3 extents { get { return boxExtents; } set { boxExtents = value; } }
 		public Vector3 min { get { return boxCenter - boxExtents; } }
 		public Vector3 max { get { return boxCenter + boxExtents; } }
 
@@ -72,53 +67,32 @@ namespace UnityEngine
 		public override string ToString() { return "Center: " + boxCenter + ", Extents: " + boxExtents; }
 	}
 
-	public struct ContactPoint
-	{
-		internal Vector3 contactPoint, contactNormal;
-		internal Collider thisOne;
-
-		public Vector3 point { get { return contactPoint; } }
-		public Vector3 normal { get { return contactNormal; } }
-		/// <summary>The collider of the object that received the message.</summary>
-		public Collider thisCollider { get { return thisOne; } }
-	}
-
 	/// <summary>What OnCollisionEnter/Stay/Exit receive: the other side of the contact.</summary>
 	public class Collision
 	{
 		internal Collider other;
 		internal Rigidbody otherBody;
 		internal Vector3 relative;
-		internal ContactPoint[] points;
 
 		public Collider collider { get { return other; } }
-		public Rigidbody rigidbody { get { return otherBody; } }
 		/// <summary>The object hit: the other rigidbody's object, or the other collider's.</summary>
 		public GameObject gameObject { get { return otherBody != null ? otherBody.gameObject : other.gameObject; } }
 		public Transform transform { get { return gameObject.transform; } }
 		/// <summary>This side's velocity less the other side's.</summary>
 		public Vector3 relativeVelocity { get { return relative; } }
-		public ContactPoint[] contacts { get { return points; } }
 	}
 
 	/// <summary>What OnControllerColliderHit receives after a CharacterController.Move.</summary>
 	public class ControllerColliderHit
 	{
 		internal Collider other;
-		internal Vector3 hitPoint, hitNormal, direction;
 
 		public Collider collider { get { return other; } }
 		public GameObject gameObject { get { return other.gameObject; } }
-		public Vector3 point { get { return hitPoint; } }
-		public Vector3 normal { get { return hitNormal; } }
-		public Vector3 moveDirection { get { return direction; } }
 	}
 
 	public static class Physics
 	{
-		public const int IgnoreRaycastLayer = 1 << 2;
-		public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-
 		internal static List<Collider> colliders = new List<Collider>();
 		internal static List<Rigidbody> bodies = new List<Rigidbody>();
 		internal static List<ConfigurableJoint> joints = new List<ConfigurableJoint>();
@@ -388,16 +362,6 @@ namespace UnityEngine
 			Vector3 v1 = selfBody != null ? selfBody.velocity : Vector3.zero;
 			Vector3 v2 = col.otherBody != null ? col.otherBody.velocity : Vector3.zero;
 			col.relative = v1 - v2;
-			ContactPoint p = new ContactPoint();
-			p.thisOne = self;
-			if (!self.destroyed && !other.destroyed && self.go != null && other.go != null)
-			{
-				Bounds a = self.bounds, b = other.bounds;
-				Vector3 lo = Vector3.Max(a.min, b.min), hi = Vector3.Min(a.max, b.max);
-				p.contactPoint = (lo + hi) * 0.5f;
-				p.contactNormal = (a.center - b.center).normalized;
-			}
-			col.points = new ContactPoint[] { p };
 			return col;
 		}
 	}

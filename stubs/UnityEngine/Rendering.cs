@@ -134,11 +134,6 @@ namespace UnityEngine
 		}
 
 		public void SetFloat(string propertyName, float value) { floats[propertyName] = value; }
-		public float GetFloat(string propertyName)
-		{
-			float f;
-			return floats.TryGetValue(propertyName, out f) ? f : 0f;
-		}
 
 		public void SetTexture(string propertyName, Texture value) { textures[propertyName] = value; }
 		public Texture GetTexture(string propertyName)
@@ -148,14 +143,9 @@ namespace UnityEngine
 		}
 
 		public void SetTextureOffset(string propertyName, Vector2 offset) { offsets[propertyName] = offset; }
-		public Vector2 GetTextureOffset(string propertyName)
-		{
-			Vector2 v;
-			return offsets.TryGetValue(propertyName, out v) ? v : Vector2.zero;
-		}
 	}
 
-	public enum TextAlignment { Left = 0, Center = 1, Right = 2 }
+	public enum TextAlignment { Left = 0 }
 
 	/// <summary>A screen text: it keeps what it shows and where, nothing is drawn.</summary>
 	public class GUIText : Behaviour

@@ -66,7 +66,6 @@ namespace UnityEngine
 			AddForce((dist > 1e-5f ? d / dist : Vector3.up) * explosionForce * share, mode);
 		}
 
-		public void MovePosition(Vector3 position) { transform.position = position; }
 		public void MoveRotation(Quaternion rotation) { transform.rotation = rotation; }
 
 		/// <summary>One fixed step of a non-kinematic body: drag, then move and turn.</summary>

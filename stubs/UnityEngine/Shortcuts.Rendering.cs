@@ -5,7 +5,6 @@ namespace UnityEngine
 	public sealed partial class GameObject
 	{
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
-		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
 	}
 
 	public partial class Component

@@ -13,7 +13,6 @@ namespace UnityEngine
 		public static float time { get; internal set; }
 		public static float timeSinceLevelLoad { get; internal set; }
 		public static float fixedDeltaTime = 0.02f;
-		public static int frameCount { get { return Engine.frame; } }
 		public static float realtimeSinceStartup { get { return (float)clock.Elapsed.TotalSeconds; } }
 	}
 
@@ -30,16 +29,12 @@ namespace UnityEngine
 		public static void Log(object message) { Write(string.Empty, message, null); }
 		public static void Log(object message, Object context) { Write(string.Empty, message, context); }
 		public static void LogWarning(object message) { Write("Warning: ", message, null); }
-		public static void LogWarning(object message, Object context) { Write("Warning: ", message, context); }
 		public static void LogError(object message) { Write("Error: ", message, null); }
-		public static void LogError(object message, Object context) { Write("Error: ", message, context); }
 		public static void LogException(Exception e)
 		{
 			Host.exceptions.Add(e);
 			Write("Exception: ", e, null);
 		}
-		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-		public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
 	}
 
 	public static class Application
@@ -64,7 +59,6 @@ namespace UnityEngine
 			Engine.pendingLevel = name;
 			Engine.pendingAdditive = false;
 		}
-		public static void LoadLevel(int index) { LoadLevel(Engine.sceneOrder[index]); }
 		public static void LoadLevelAdditive(string name)
 		{
 			Engine.pendingLevel = name;
