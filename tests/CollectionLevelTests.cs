@@ -186,16 +186,23 @@ public class CollectionLevelTests : GameTest
 		Assert.Empty(Host.exceptions);
 	}
 
-	[Fact]
-	public void EachQuestCampPutsItsObjectsOnFreeTilesFarEnoughFromThePlayer()
+	/// <summary>A level of that scene with no calendar: its maze generated as the calendar would start it.</summary>
+	static Level GeneratedLevel(string scene)
 	{
 		StartGame();
 		CollectionLevelScenes.withCalendar = false;
-		Host.StartScene("CollectionLevel_Forest");
+		Host.StartScene(scene);
 		Level l = CollectionLevelScenes.Current;
 		l.generator.SendMessage("GenerateDungeon");
 		Assert.True(Host.RunUntil(() => l.generator.FinishedGenerating, 5f));
 		Host.Step();
+		return l;
+	}
+
+	[Fact]
+	public void EachQuestCampPutsItsObjectsOnFreeTilesFarEnoughFromThePlayer()
+	{
+		Level l = GeneratedLevel("CollectionLevel_Forest");
 		Vector3 player = l.player.transform.position;
 		// The tile under a spawned object (within the jitter) and how far it is from the player.
 		System.Func<string, float> far = name => Vector3.Distance(player, l.controller.EmptyTiles.Single(t => Vector3.Distance(t.transform.position, GameObject.Find(name).transform.position) < 2.2f).transform.position);
@@ -218,13 +225,7 @@ public class CollectionLevelTests : GameTest
 	[Fact]
 	public void WalkingIntoTheNextColumnTurnsTheCameraWest()
 	{
-		StartGame();
-		CollectionLevelScenes.withCalendar = false;
-		Host.StartScene("CollectionLevel_Desert");
-		Level l = CollectionLevelScenes.Current;
-		l.generator.SendMessage("GenerateDungeon");
-		Assert.True(Host.RunUntil(() => l.generator.FinishedGenerating, 5f));
-		Host.Step();
+		Level l = GeneratedLevel("CollectionLevel_Desert");
 		List<GameObject> tiles = l.controller.EmptyTiles;
 		GameObject a = tiles.First(t => tiles.Any(u => u.transform.position == t.transform.position + new Vector3(4f, 0f, 0f)));
 		l.player.transform.position = a.transform.position;
