@@ -213,7 +213,9 @@ public class CampLeader11 : Character {
         // Example: 5 parts and 3 gas become 3 and 1. The offer that leads here required at least 2
         // of each.
         PlayerInfo.CampPartsHeld -= 2;
+        PlayerInfo.TotalPartsDonated += 2;
         PlayerInfo.CampGasHeld -= 2;
+        PlayerInfo.TotalFuelDonated += 2;
         // From now on IdleState only plays the thanks.
         PlayerInfo.Camp11Completed = true;
         EndDialog();

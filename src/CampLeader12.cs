@@ -210,6 +210,7 @@ public class CampLeader12 : Character {
         yield return StartCoroutine(NPCDialog.Say(this, dialogue.Line("RewardPrompt"), false));
         // Example: 6 meds become 2. The offer that leads here required at least 4.
         PlayerInfo.CampMedsHeld -= 4;
+        PlayerInfo.TotalMedsDonated += 4;
         PlayerInfo.Camp12Completed = true;
         EndDialog();
         // Set after EndDialog has unpaused the game.

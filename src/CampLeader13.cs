@@ -211,6 +211,7 @@ public class CampLeader13 : Character {
         // Example: 5 parts become 1. The parts count is also used by the camp 11 quest, which
         // takes 2.
         PlayerInfo.CampPartsHeld -= 4;
+        PlayerInfo.TotalPartsDonated += 4;
         PlayerInfo.Camp13Completed = true;
         EndDialog();
         // Set after EndDialog has unpaused the game.

@@ -210,6 +210,7 @@ public class CampLeader14 : Character {
         yield return StartCoroutine(NPCDialog.Say(this, dialogue.Line("RewardPrompt"), false));
         // Example: 7 food becomes 3. The offer that leads here required at least 4.
         PlayerInfo.CampFoodHeld -= 4;
+        PlayerInfo.TotalFoodDonated += 4;
         PlayerInfo.Camp14Completed = true;
         EndDialog();
         // Set after EndDialog has unpaused the game.

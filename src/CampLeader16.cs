@@ -226,6 +226,7 @@ public class CampLeader16 : Character
 		// Reward is reachable only after a check of at least four gas, so the count stays at zero
 		// or above. For example, 5 becomes 1.
 		PlayerInfo.CampGasHeld -= 4;
+		PlayerInfo.TotalFuelDonated += 4;
 		PlayerInfo.Camp16Completed = true;
 		
 		EndDialog ();

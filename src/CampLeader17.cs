@@ -225,7 +225,9 @@ public class CampLeader17 : Character
 		// Both are at least two here because every path into Reward checks that. For example, 2
 		// meds and 3 food become 0 and 1.
 		PlayerInfo.CampMedsHeld -= 2;
+		PlayerInfo.TotalMedsDonated += 2;
 		PlayerInfo.CampFoodHeld -= 2;
+		PlayerInfo.TotalFoodDonated += 2;
 		PlayerInfo.Camp17Completed = true;
 		
 		EndDialog ();

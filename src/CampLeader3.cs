@@ -207,6 +207,7 @@ public class CampLeader3 : Character {
 		// Paid only after the reward line has finished. With exactly 4 held, the count goes to 0.
 		// Every path here first checks for at least 4, so it cannot go negative.
 		PlayerInfo.CampMedsHeld -= 4;
+		PlayerInfo.TotalMedsDonated += 4;
 		PlayerInfo.Camp3Completed = true;
 		EndDialog();
 		Player_Selrora.Instance.state = Player_Selrora.State.GotJournalPage;

@@ -200,6 +200,7 @@ public class CampLeader5 : Character {
 		// Deducts exactly the threshold, so with 6 held the count goes to 2. Reward is reached
 		// only after a check for at least 4.
 		PlayerInfo.CampGasHeld -= 4;
+		PlayerInfo.TotalFuelDonated += 4;
 		PlayerInfo.Camp5Completed = true;
 		EndDialog();
 		Player_Selrora.Instance.state = Player_Selrora.State.GotJournalPage;

@@ -181,6 +181,7 @@ public class CampLeader7 : Character
 		yield return StartCoroutine(NPCDialog.Say(this, dialogue.Line("RewardPrompt"), false));
 		// Takes exactly the 4 food that unlocked this reward. For example, holding 6 leaves 2.
 		PlayerInfo.CampFoodHeld -= 4;
+		PlayerInfo.TotalFoodDonated += 4;
 		PlayerInfo.Camp7Completed = true;
 		EndDialog();
 		// Switching the player's state hands over the journal page reward.

@@ -178,6 +178,7 @@ public class CampLeader9 : Character
 		yield return StartCoroutine(NPCDialog.Say(this, dialogue.Line("RewardPrompt"), false));
 		// Removes the 4 parts required by the checks above. For example, holding 5 leaves 1.
 		PlayerInfo.CampPartsHeld -= 4;
+		PlayerInfo.TotalPartsDonated += 4;
 		PlayerInfo.Camp9Completed = true;
 		EndDialog();
 		Player_Selrora.Instance.state = Player_Selrora.State.GotJournalPage;

@@ -457,23 +457,28 @@ public class Player_Selrora : Character, IPausable
 					if(PlayerInfo.PlayerHealth < 4)
 					{
 						Player_Selrora.Instance.Health++;
+						PlayerInfo.TotalMedsCollected++;
 					}
 					else if(PlayerInfo.MedsHeld < 9)
 					{
 						PlayerInfo.MedsHeld++;
+						PlayerInfo.TotalMedsCollected++;
 					}
 				}
 				else if(p.Type == Pickup.PickupType.Food && PlayerInfo.FoodHeld < 9)
 				{
 					PlayerInfo.FoodHeld++;
+					PlayerInfo.TotalFoodCollected++;
 				}
 				else if(p.Type == Pickup.PickupType.Parts && PlayerInfo.PartsHeld < 9)
 				{
 					PlayerInfo.PartsHeld++;
+					PlayerInfo.TotalPartsCollected++;
 				}
 				else if(p.Type == Pickup.PickupType.Gas && PlayerInfo.GasHeld < 9)
 				{
 					PlayerInfo.GasHeld++;
+					PlayerInfo.TotalFuelCollected++;
 				}
 			}	
 			else if(Application.loadedLevelName.StartsWith("CampSite"))

@@ -85,6 +85,7 @@ public class LeaderSupplyTests : LeaderTest
 		Hear("RewardPrompt");
 		TalkEnds();
 		Assert.Equal(1, PlayerInfo.CampMedsHeld);
+		Assert.Equal(4, PlayerInfo.TotalMedsDonated);
 		Assert.True(PlayerInfo.Camp12Completed);
 		Assert.True(Host.RunUntil(() => HeldPage() != null, 2f));
 		Assert.True(player.GetComponentInChildren<Animation>().IsPlaying("pickup_holdUp"));

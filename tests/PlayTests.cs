@@ -50,6 +50,7 @@ public class PlayTests : GameTest
 		Assert.True(Host.RunUntil(() => parts == null, 8f));
 		Assert.Equal(9, PlayerInfo.PartsHeld);
 		Assert.Equal(1, PlayerInfo.FoodHeld);
+		Assert.Equal(new[] { 1, 0 }, new[] { PlayerInfo.TotalFoodCollected, PlayerInfo.TotalPartsCollected });
 		Assert.Empty(Host.exceptions);
 	}
 
@@ -258,6 +259,7 @@ public class PlayTests : GameTest
 		Assert.True(Host.RunUntil(() => second == null, 3f));
 		Assert.Equal(4, PlayerInfo.PlayerHealth);
 		Assert.Equal(1, PlayerInfo.MedsHeld);
+		Assert.Equal(2, PlayerInfo.TotalMedsCollected);
 		Assert.Empty(Host.exceptions);
 	}
 
