@@ -19,6 +19,7 @@ public class CameraObstructionFader : MonoBehaviour
 	public bool fading;
  
 	private bool isDrivingLevel;
+	private bool obstructing;
 	
 	private void Start(){
 		string tileName = transform.parent.gameObject.name;
@@ -41,6 +42,23 @@ public class CameraObstructionFader : MonoBehaviour
 		if (Application.loadedLevelName.StartsWith("Driving")) {
 			fadeTime = 0.5f;
 			isDrivingLevel = true;
+		}
+	}
+
+	// Each frame, checks whether this tree stands on the line from the main camera to the player
+	// (the truck in a driving level) and tells itself when that starts and when it ends.
+	void Update () {
+		GameObject player = GameObject.FindWithTag("Player");
+		if (player == null || Camera.main == null) {
+			return;
+		}
+		Vector3 eye = Camera.main.transform.position;
+		Vector3 toPlayer = player.transform.position - eye;
+		RaycastHit hit;
+		bool hides = collider.Raycast(new Ray(eye, toPlayer), out hit, toPlayer.magnitude);
+		if (hides != obstructing) {
+			obstructing = hides;
+			SendMessage(hides ? "ObstructingPlayer" : "NoLongerObstructing");
 		}
 	}
 

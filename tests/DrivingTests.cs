@@ -218,4 +218,35 @@ public class DrivingTests : DrivingScene
 		Assert.Equal("CampSite", GameSkeleton.NextScene);
 		Assert.Empty(Host.exceptions);
 	}
+
+	/// <summary>A tree tile whose tree, with its fader, stands halfway between the camera and the player.</summary>
+	static Renderer TreeBetween(Vector3 eye, Vector3 player)
+	{
+		GameObject tree = Child("Tree", new GameObject("TreeBlock").transform, (eye + player) * 0.5f);
+		tree.AddComponent<BoxCollider>();
+		tree.AddComponent<MeshRenderer>().material = new Material(Shader.Find("Diffuse"));
+		tree.AddComponent<CameraObstructionFader>().swapMaterial = new Material(Shader.Find("Transparent"));
+		return tree.renderer;
+	}
+
+	[Fact]
+	public void ATreeHidingThePlayerFadesAndComesBackOnceHeIsClearButOnTheRoadStaysFaded()
+	{
+		PlayLevel l = PlayLevel.Load(new Vector3(0, 1, 0), null);
+		Renderer tree = TreeBetween(Camera.main.transform.position, l.player.transform.position);
+		Assert.True(Host.RunUntil(() => tree.material.color.a == 0.05f, 1f));
+		l.TapWorld(new Vector3(4, 0, 0));
+		Assert.True(Host.RunUntil(() => tree.material.color.a == 1f, 4f));
+
+		LoadDrivingLevel(1);
+		Host.Step();
+		tree = TreeBetween(Camera.main.transform.position, truck.transform.position);
+		Assert.True(Host.RunUntil(() => tree.material.color.a == 0.05f, 1f));
+		StartTruck();
+		Host.Press(RoadPoint(0f, 6.8f));
+		Host.Run(2f);
+		Assert.True(truck.transform.position.z - tree.transform.position.z > 4f);
+		Assert.Equal(0.05f, tree.material.color.a);
+		Assert.Empty(Host.exceptions);
+	}
 }

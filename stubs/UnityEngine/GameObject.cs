@@ -123,5 +123,11 @@ namespace UnityEngine
 			}
 			return null;
 		}
+
+		/// <summary>The first active object with the tag, or null.</summary>
+		public static GameObject FindWithTag(string tag)
+		{
+			return Engine.objects.FirstOrDefault(go => !go.destroyed && go.activeInHierarchy && go.tag == tag);
+		}
 	}
 }
