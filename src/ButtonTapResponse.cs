@@ -29,12 +29,14 @@ public class ButtonTapResponse : MonoBehaviour {
 			if (triggered && TappableOnce) return;
 			triggered = true;
 			NGUITools.PlaySound(positiveTappedSound);
-			iTween.Stop(transform.gameObject);
+			iTween.Stop(target.gameObject);
 			target.localScale = startScale;
 			// The punch size varies by ±0.01 around 1.1 times the start scale, for example between
 			// 1.09 and 1.11.
 			target.gameObject.PunchScale( startScale * (punchScale + Random.Range(-punchScaleRange, punchScaleRange)), punchTime, 0);
-			// Restores the start scale just after the punch ends, so it does not drift.
+			// Restores the start scale just after the punch ends, so it does not drift; a reset
+			// still queued by an earlier tap is dropped, so it cannot cut this punch short.
+			CancelInvoke("ResetScale");
 			Invoke("ResetScale", (punchTime+0.01f));
 		}
 	

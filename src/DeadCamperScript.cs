@@ -17,10 +17,9 @@ public class DeadCamperScript : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// State is static and shared by every body in the scene, so finding one body moves all of
-	/// them.
+	/// Each body keeps its own state, so only the body found plays its dialog.
 	/// </summary>
-	public static State state = State.Lost;
+	public State state = State.Lost;
 	
 	public TextAsset CampLeader4Dialogue;
 	DialogueSheetReader dialogue;
@@ -90,7 +89,7 @@ public class DeadCamperScript : MonoBehaviour
 		PauseSystem.Pause();
         yield return StartCoroutine(PlayerDialog.Say(dialogue.Line("PlayerFindFirstBody"), true));
         EndDialog();
-		// Found only waits; a later body sets a new CampXFound state to start its dialog.
+		// Found only waits; a later body plays its own dialog when it is touched.
 		state = State.Found;
         NextState();
     }

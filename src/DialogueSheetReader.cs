@@ -18,9 +18,10 @@ public class DialogueSheetReader {
             string[] rows = sheet.text.Split(new[] { '\n' }); 
             for (int i = _HeaderRowsToSkip; i < rows.Length; i++) {
                 string[] line = rows[i].Split(new[] { '\t' }); // tab delimited "TSV" file type
-                // Rows with fewer than two cells or an empty ID or text are skipped.
+                // Rows with fewer than two cells or an empty ID or text are skipped; a repeated ID
+                // takes the later row's text.
                 if (line.Length >= 2 && line[_IDColumn] != string.Empty && line[_DialogueColumn] != string.Empty)
-                    dialogueLines.Add(line[_IDColumn], line[_DialogueColumn]);
+                    dialogueLines[line[_IDColumn]] = line[_DialogueColumn];
             }
         } else {
             Debug.LogWarning("Dialogue sheet was null.");

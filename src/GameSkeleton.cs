@@ -29,6 +29,9 @@ public class GameSkeleton : MonoBehaviour {
 					_instance = ((GameObject) Instantiate(Resources.Load("GameSkeleton"))).GetComponent<GameSkeleton>();
 					_instance.Init();
 					_instance.transform.parent = g.transform;
+					// The skeleton is now a child, so its parent must persist too or a scene load
+					// destroys both.
+					DontDestroyOnLoad(g);
 				}	
 			}
 			return _instance;

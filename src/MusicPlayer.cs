@@ -72,9 +72,9 @@ public class MusicPlayer : MonoBehaviour {
 			} // END IF
 		} // END IF
 		
-		// Once the menu intro has started, its coroutine is left running across loads so the loop
-		// is not restarted.
-		if (!startedMenu) {
+		// Once the menu intro has started, its coroutine is left running into NewGameScene, which
+		// plays nothing of its own, so the menu loop still follows the intro there.
+		if (!startedMenu || Application.loadedLevelName != "NewGameScene") {
 			StopAllCoroutines();
 		}
 		// Returning to NewGameScene re-arms the menu music for the next MainMenuScene load.
@@ -92,6 +92,7 @@ public class MusicPlayer : MonoBehaviour {
 		
 		if (Application.loadedLevelName == "MainMenuScene") {
 			audio.clip = MenuBase;
+			audio.loop = false;
 			audio.Play();
 			startedMenu = true;
 			while (audio.isPlaying) yield return false;

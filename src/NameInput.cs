@@ -57,11 +57,11 @@ public class NameInput : MonoBehaviour {
 				
 				if (PlayerPrefs.HasKey("LastName")) {
 					LastName = PlayerPrefs.GetString("LastName");
-					// Any edit to the name hides the cover, which starts a fresh run under that
-					// name.
+					// An edit away from the stored name hides the cover, which starts a fresh run
+					// under that name; coming back to the stored name shows it again.
 					if (inputText == LastName) {
-						if (imNewCover.activeSelf) {
-							imNewCover.SetActive(false);
+						if (!imNewCover.activeSelf) {
+							imNewCover.SetActive(true);
 						}
 
 					} else  {

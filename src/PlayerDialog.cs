@@ -43,7 +43,7 @@ public class PlayerDialog : TextDialog {
 	
    public static int AskResponse {
 		// Holds -1 while a question waits for an answer, then the index 0 to 2 of the chosen
-		// answer.
+		// answer; it stays -1 after a question that offered no answer or more than three.
 		get { return Singleton<PlayerDialog>.Instance.askResponse;}
 		}
 	
@@ -73,9 +73,11 @@ public class PlayerDialog : TextDialog {
 		choiceA.value = false;
 		choiceB.value = false;
 		choiceC.value = false;
+		askResponse = -1;
 				// Options are spread evenly down the box: one at -0.5; two at -0.33 and -0.66;
-				// three at -0.25, -0.5 and -0.75.
-				if (answers.Length >= 0 && answers.Length <= 3){
+				// three at -0.25, -0.5 and -0.75. With no answers, or more than three, none is
+				// shown and nothing is waited for.
+				if (answers.Length > 0 && answers.Length <= 3){
 		
 				if (answers.Length == 1){
 					labelA.text = answers[0];
@@ -108,8 +110,6 @@ public class PlayerDialog : TextDialog {
 						anchorC.relativeOffset.y = -0.75f;
 				}
 			
-			askResponse = -1;
-
 			this.background.ResetAnchors();
 			this.background.SetDirty();
 

@@ -20,11 +20,16 @@ public class ResourceManager : MonoBehaviour
 		PlayerInfo.FoodHeldChanged += HandlePlayerInfoFoodHeldChanged;
 		PlayerInfo.PartsHeldChanged += HandlePlayerInfoPartsHeldChanged;
 		PlayerInfo.GasHeldChanged += HandlePlayerInfoGasHeldChanged;
-		// Seeds each counter with the current value so it is right before any change event fires.
+		// Seeds and shows each counter with the current value, so it is right before any change
+		// event fires, also after changes made while the manager was disabled.
 		MedsHeld.ResourceAcquired = PlayerInfo.MedsHeld;
 		FoodHeld.ResourceAcquired = PlayerInfo.FoodHeld;
 		PartsHeld.ResourceAcquired = PlayerInfo.PartsHeld;
 		GasHeld.ResourceAcquired = PlayerInfo.GasHeld;
+		MedsHeld.RefreshUI ();
+		FoodHeld.RefreshUI ();
+		PartsHeld.RefreshUI ();
+		GasHeld.RefreshUI ();
 	}
 	#region player info event handlers
 	private void HandlePlayerInfoGasHeldChanged (object sender, System.EventArgs e)

@@ -10,8 +10,6 @@ public class StatsHud : MonoBehaviour {
 	public bool verbose;
 
 	void OnEnable() {
-		this.gameObject.SetActive(false);
-		
 		skeleton = GameSkeleton.instance;
 		
 		UpdateInfo();

@@ -70,4 +70,12 @@ public class UIResourceBttnTapResponse : MonoBehaviour {
 				}
 			mPlaying = false;
 			}
+	
+	/// <summary>
+	/// Deactivation stops the response mid-wait, so the flag is cleared here or later taps would
+	/// all be ignored.
+	/// </summary>
+	void OnDisable(){
+			mPlaying = false;
+			}
 	}

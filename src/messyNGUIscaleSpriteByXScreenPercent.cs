@@ -40,6 +40,8 @@ public class messyNGUIscaleSpriteByXScreenPercent : MonoBehaviour{
             float w = Screen.width;
             float h = Screen.height;
             
+            // Measured at the base scale, since the factor below is applied to that scale.
+            targetTX.localScale = _originalScale;
             bounds = NGUIMath.CalculateAbsoluteWidgetBounds(transform); // WORLD SPACE!
             worldCorners = sprite.worldCorners;
             // Needs a UIStretch on this object for its camera.

@@ -266,6 +266,26 @@ public class CampSupplyTests : CampSupplyTest
 	}
 
 	[Fact]
+	public void ACounterHiddenInTheFrameOfItsTapWobblesAgainOnceShown()
+	{
+		StartAt("CampSite3", 3);
+		PlayerInfo.FoodHeld = 2;
+		OpenPack();
+		Vector3 rest = packFood.transform.localScale;
+		Host.Press(ScreenOf(packFood.transform.position));
+		Host.Step();
+		packModel.SetActive(false);
+		Host.Release();
+		Host.Step();
+		packModel.SetActive(true);
+		Tap(packFood);
+		Host.Step();
+		Assert.Equal(0, PlayerInfo.FoodHeld);
+		Assert.NotEqual(rest, packFood.transform.localScale);
+		Assert.Empty(Host.exceptions);
+	}
+
+	[Fact]
 	public void FirstArrivalAtCampOneSaysHesDeadJimShowsTheTruckAndIsSaved()
 	{
 		StartAt("CollectionLevel_Forest", 1);

@@ -295,6 +295,7 @@ public class CollectionLevelTests : GameTest
 		Assert.True(l.compassNeedle.gameObject.activeInHierarchy && l.packButton.activeInHierarchy);
 		Assert.False(l.fuelGauge.activeSelf);
 		Assert.Equal(new[] { " Tess", "Day 7", "Camp 8", "Rail Yard", "City" }, new[] { l.statsName.text, l.statsDay.text, l.statsCamp.text, l.statsCampName.text, l.statsCampType.text });
+		Assert.True(l.statsName.gameObject.activeInHierarchy);
 		string[] tips = File.ReadAllLines(Path.Combine(Root, "data", "Tips.tsv"));
 		int driving = System.Array.FindIndex(tips, t => t.StartsWith("Driving\t"));
 		Assert.Contains(l.tip.text, tips.Take(driving).Skip(1).Select(t => t.Split('\t')[1]));
@@ -314,6 +315,11 @@ public class CollectionLevelTests : GameTest
 		Host.Step();
 		Assert.InRange(l.compassNeedle.localRotation.eulerAngles.z, 85f, 95f);
 		Assert.Same(l.cityShadow, l.blobShadow.renderer.sharedMaterial);
+
+		// Once the level is gone, a day passing no longer reaches its stats labels.
+		Host.StartScene("MapScene");
+		PlayerInfo.DaysElapsed = 9;
+		Assert.Equal("Day 7", l.statsDay.text);
 		Assert.Empty(Host.exceptions);
 	}
 }

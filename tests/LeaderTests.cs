@@ -15,6 +15,12 @@ public class DialogueTests : LeaderTest
 		answer = PlayerDialog.AskResponse;
 	}
 
+	IEnumerator AskNothing(Character who)
+	{
+		yield return who.StartCoroutine(PlayerDialog.Ask(new string[0]));
+		said = true;
+	}
+
 	[Fact]
 	public void ALineWaitsOnItsSpeakerForATouchAndAQuestionForAClickedAnswer()
 	{
@@ -42,6 +48,13 @@ public class DialogueTests : LeaderTest
 		Host.Step();
 		Assert.Null(Shown(npcBox));
 		Assert.Same(npcBox.transform, npcBox.CameraMountRoot.parent);
+
+		// A question with no answers to offer returns at once and closes the box.
+		said = false;
+		leader.StartCoroutine(AskNothing(leader));
+		Host.Run(1f);
+		Assert.True(said);
+		Assert.False(playerBox.CameraMountRoot.gameObject.activeSelf);
 		Assert.Empty(Host.exceptions);
 	}
 }

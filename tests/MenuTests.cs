@@ -143,6 +143,17 @@ public class MenuTests : MenuTest
 		ArriveAt("CampSite1");
 		Assert.False(PlayerInfo.FirstPlayWithName);
 
+		// Editing the name and coming back to the stored one still resumes.
+		Host.StartScene("NewGameScene");
+		GameObject resume = Find("ImNewCover");
+		Host.Run(1.1f);
+		Host.SetKeyboardText("Ali", false);
+		Host.Step();
+		Assert.False(resume.activeSelf);
+		TypeName("Alice");
+		ArriveAt("CampSite1");
+		Assert.False(PlayerInfo.FirstPlayWithName);
+
 		Host.StartScene("NewGameScene");
 		GameObject cover = Find("ImNewCover");
 		TapOn(Find("ImNewButton"));
@@ -218,6 +229,11 @@ public class MenuTests : MenuTest
 		Assert.Equal("Storyline", audio.clip.name);
 		Assert.Single(Object.FindObjectsOfType(typeof(AudioListener)));
 		Assert.Equal(Camera.main.transform.position, Music.transform.position);
+
+		// Back at the menu after a looping track, the intro still ends and the menu loop follows.
+		Host.StartScene("MainMenuScene");
+		Host.Run(5.1f);
+		Assert.Equal("MenuLoop", audio.clip.name);
 		Assert.Empty(Host.exceptions);
 	}
 
