@@ -83,10 +83,16 @@ public class CollectionLevelController : MonoBehaviour {
 	
 	/// <summary>
 	/// Saves positions only. When a scene has no zombies or no pickups of a type, the PlayerInfo
-	/// array for it is left as it was, not cleared, so an earlier save can survive.
+	/// array for it is saved empty, so a load does not bring back what was already gone.
 	/// </summary>
 	public void SaveLevelObjects()
 	{
+		PlayerInfo.ZombieLocations = new Vector3[0];
+		PlayerInfo.ZombieSeeds = new int[0];
+		PlayerInfo.HealthLocations = new Vector3[0];
+		PlayerInfo.FoodLocations = new Vector3[0];
+		PlayerInfo.PartsLocations = new Vector3[0];
+		PlayerInfo.FuelLocations = new Vector3[0];
 		int numZombies = ZombiesParent.transform.childCount;
 		if(numZombies > 0) {
 			List<Vector3> zLocations = new List<Vector3>();
@@ -288,7 +294,7 @@ public class CollectionLevelController : MonoBehaviour {
 				}
 			}
 			// If the roster holds no tile 35 or more units from the player, the index below fails.
-			int rand_index = (int)rand.Range(0f,tileRoster.Count-1);
+			int rand_index = (int)rand.Range(0,tileRoster.Count-1);
 
 			if(verbose)	Debug.Log("Spawning Reagan");
 			var reag = Instantiate(this.Reagan) as GameObject;
@@ -365,7 +371,7 @@ public class CollectionLevelController : MonoBehaviour {
 						tileRoster.Add(go);
 				}
 			}
-			int rand_index = (int)rand.Range(0f,tileRoster.Count-1);
+			int rand_index = (int)rand.Range(0,tileRoster.Count-1);
 			if(verbose)	Debug.Log("Spawning Alien");
 			float dist = 1.5f;
 			// The offset is up to 1.5 units on x and z, so the alien is not always at the centre

@@ -4,8 +4,8 @@ using System.Collections.Generic;
 
 /// <summary>
 /// Builds a desert overworld as a coroutine pipeline over the ShadowMap: grid, padding, pools,
-/// splits, merges, gate, expansion, walls, then player placement. Each stage can pause until the
-/// Continue button clears generatorPaused.
+/// splits, merges, gate, expansion, walls, then player placement. With iterativeUpdate and verbose
+/// on, each stage pauses until the Continue button clears generatorPaused.
 /// </summary>
 public class MazeGen_DesertGenerator : LevelGenerator {
 	
@@ -151,11 +151,11 @@ public class MazeGen_DesertGenerator : LevelGenerator {
 			}
 		}
 		
-		if(iterativeUpdate){
+		if(iterativeUpdate && verbose){
 			sh.RefreshMap();
 			generatorPaused = true;
-			// Holds the coroutine until the GUI button clears generatorPaused; with
-			// iterativeUpdate on and verbose off, no button is drawn.
+			// Holds the coroutine until the GUI button clears generatorPaused; the button is
+			// drawn only with verbose on, so only then does a stage pause.
 			while(generatorPaused){yield return false;}
 		}
 	}
@@ -188,7 +188,7 @@ public class MazeGen_DesertGenerator : LevelGenerator {
 		sh.SetColumn(2, RoadBlock);
 		sh.SetColumn(sh.Width-3, RoadBlock);
 		
-		if(iterativeUpdate){
+		if(iterativeUpdate && verbose){
 			sh.RefreshMap();
 			generatorPaused = true;
 			while(generatorPaused){yield return false;}
@@ -355,7 +355,7 @@ public class MazeGen_DesertGenerator : LevelGenerator {
 			}
 		}
 		
-		if(iterativeUpdate){
+		if(iterativeUpdate && verbose){
 			sh.RefreshMap();
 			generatorPaused = true;
 			while(generatorPaused){yield return false;}
@@ -553,7 +553,7 @@ public class MazeGen_DesertGenerator : LevelGenerator {
 			}
 		}
 		
-		if(iterativeUpdate){
+		if(iterativeUpdate && verbose){
 			sh.RefreshMap();
 			generatorPaused = true;
 			while(generatorPaused){yield return false;}
@@ -571,24 +571,24 @@ public class MazeGen_DesertGenerator : LevelGenerator {
 		//North & South
 		for(int x =2; x < sh.Width-3; x++){
 			ShadowBlock sb1 = sh.GetShadowBlock(x, 1);
-			ShadowBlock sb2 = sh.GetShadowBlock(x, sh.Length-3);
+			ShadowBlock sb2 = sh.GetShadowBlock(x, sh.Length-2);
 			if(((Block)sb1.block).name == RoadBlock.name){
 				sb1.block = CanyonBlock;
 				sh.GetShadowBlock(x, 0).block = CanyonBlock;
 			}
 			if(((Block)sb2.block).name == RoadBlock.name){
 				sb2.block = CanyonBlock;
-				sh.GetShadowBlock(x, sh.Length-2).block = CanyonBlock;
+				sh.GetShadowBlock(x, sh.Length-1).block = CanyonBlock;
 			}
 		}
 		
 		//East & West
 		for(int y =2; y < sh.Length-3; y++){
-			ShadowBlock sb1 = sh.GetShadowBlock(2, y);
+			ShadowBlock sb1 = sh.GetShadowBlock(1, y);
 			ShadowBlock sb2 = sh.GetShadowBlock(sh.Width-2, y);
 			if(((Block)sb1.block).name == RoadBlock.name){
 				sb1.block = CanyonBlock;
-				sh.GetShadowBlock(1, y).block = CanyonBlock;
+				sh.GetShadowBlock(0, y).block = CanyonBlock;
 			}
 			if(((Block)sb2.block).name == RoadBlock.name){
 				sb2.block = CanyonBlock;
@@ -596,7 +596,7 @@ public class MazeGen_DesertGenerator : LevelGenerator {
 			}
 		}
 		
-		if(iterativeUpdate){
+		if(iterativeUpdate && verbose){
 			sh.RefreshMap();
 			generatorPaused = true;
 			while(generatorPaused){yield return false;}
@@ -628,7 +628,7 @@ public class MazeGen_DesertGenerator : LevelGenerator {
 		
 		StartSB.block = GateBlock;
 		
-		if(iterativeUpdate){
+		if(iterativeUpdate && verbose){
 			generatorPaused = true;
 			while(generatorPaused){yield return false;}
 		}
@@ -647,7 +647,7 @@ public class MazeGen_DesertGenerator : LevelGenerator {
 		sh.DuplicateColumn(0);
 		sh.DuplicateColumn(sh.Width-1);
 		
-		if(iterativeUpdate){
+		if(iterativeUpdate && verbose){
 			sh.RefreshMap();
 			generatorPaused = true;
 			while(generatorPaused){yield return false;}
@@ -665,7 +665,7 @@ public class MazeGen_DesertGenerator : LevelGenerator {
 		// stale target after being moved.
 		Player_Selrora.Instance.Destination = Player_Selrora.Instance.transform.position;
 		
-		if(iterativeUpdate){
+		if(iterativeUpdate && verbose){
 			generatorPaused = true;
 			while(generatorPaused){yield return false;}
 		}
@@ -733,6 +733,7 @@ public class MazeGen_DesertGenerator : LevelGenerator {
 		
 		
 		generatorPaused = false;
+		generating = false;
 		FinishedGenerating = true;
 		
 	}

@@ -74,6 +74,12 @@ public class MazeGen_PrototypeA : MonoBehaviour
 	/// </summary>
 	IEnumerator MutateMap()
 	{
+		// Without Generate Map first there is no map to change.
+		if(map == null)
+		{
+			yield break;
+		}
+		
 		int[,] NextState = new int[mapWidth,mapLength];
 		
 		for(int x=0; x < mapWidth; x++)
@@ -166,6 +172,12 @@ public class MazeGen_PrototypeA : MonoBehaviour
 	
 	IEnumerator RandomizeMap()
 	{
+		// Without Generate Map first there is no map to change.
+		if(map == null)
+		{
+			yield break;
+		}
+		
 		// Each press reseeds with the next counter value, so the sequence of maps is the same
 		// every session: map 1, 2, 3 and so on.
 		mapNumber++;

@@ -98,9 +98,9 @@ public class MazeGen_PrototypeB : MonoBehaviour
 				return true;
 			}
 			
-			// The int overload of Random.Range excludes its upper bound, so the last entry is
-			// never drawn here.
-			int drawIndex = UnityEngine.Random.Range(0, store.Count-1);
+			// The int overload of Random.Range excludes its upper bound, so Count lets every
+			// entry be drawn.
+			int drawIndex = UnityEngine.Random.Range(0, store.Count);
 			
 			targetBlock = store[drawIndex];
 			store.RemoveAt(drawIndex);
@@ -120,7 +120,7 @@ public class MazeGen_PrototypeB : MonoBehaviour
 			
 			Debug.Log(num + " -- " + val);
 			
-			int drawIndex = UnityEngine.Random.Range(store.Count-val, store.Count-1);
+			int drawIndex = UnityEngine.Random.Range(store.Count-val, store.Count);
 			
 			targetBlock = store[drawIndex];
 			store.RemoveAt(drawIndex);

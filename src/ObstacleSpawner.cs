@@ -23,6 +23,8 @@ public class ObstacleSpawner : MonoBehaviour
 
     private float juice = 5;
 
+    private static int lastClockSeed;
+
     public bool ForceSpawn;
     public bool ForceSpawnObstacle;
 
@@ -53,8 +55,11 @@ public class ObstacleSpawner : MonoBehaviour
             return;
         }
         // Reseeds the global random generator from the clock, which affects every other Random
-        // user as well.
-        UnityEngine.Random.seed = System.DateTime.Now.GetHashCode();
+        // user as well. Slots spawned at the same clock value go on with the sequence already
+        // seeded, so they do not all draw the same values.
+        int clockSeed = System.DateTime.Now.GetHashCode();
+        if (clockSeed != lastClockSeed)
+            UnityEngine.Random.seed = lastClockSeed = clockSeed;
 
         spawned = true;
 

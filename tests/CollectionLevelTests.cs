@@ -64,6 +64,9 @@ public class CollectionLevelTests : GameTest
 				PlayerInfo.CampSite = camp;
 				Host.StartScene(scene);
 				Level l = CollectionLevelScenes.Current;
+				// The desert one keeps iterativeUpdate at its default (on); without verbose it does not pause.
+				if (kind == "Desert")
+					((MazeGen_DesertGenerator)l.generator).iterativeUpdate = true;
 				l.generator.SendMessage("GenerateDungeon");
 				Assert.True(Host.RunUntil(() => l.generator.FinishedGenerating, 5f), kind);
 				string layout = CollectionLevelScenes.Layout(l.generator);
@@ -266,6 +269,17 @@ public class CollectionLevelTests : GameTest
 		Assert.Equal(Gatekeeper.State.Scavenge_WaitByGate, l.gatekeeper.state);
 		Assert.False(PauseSystem.IsPaused);
 		Assert.Equal(0f, l.hud.texture.color.a);
+
+		// Every zombie and every gas can gone: the next save keeps none, and the load brings none back.
+		foreach (GameObject g in CollectionLevelScenes.Children(l.controller.ZombiesParent).Concat(CollectionLevelScenes.Children(l.controller.PickupsParent).Where(p => p.name.StartsWith("Gas"))))
+			Object.Destroy(g);
+		Host.Step();
+		left = Spawned(l);
+		Assert.Contains(left, s => s.StartsWith("Food"));
+		Host.Tap(new Vector2(60f, 60f));
+		Assert.True(Host.RunUntil(() => Application.loadedLevelName == "MainMenuScene", 5f));
+		l = Continue();
+		Assert.Equal(left, Spawned(l));
 		Assert.Empty(Host.exceptions);
 	}
 
