@@ -47,6 +47,8 @@ public class AlphaObjectFader : MonoBehaviour
 
 	IEnumerator FadeOut()
 	{
+		// A finished fade in has put the original material back, so the swap material goes on again.
+		r.material = swapMaterial;
 		Color startColor = swapMaterial.color;
 
 		// Runs for about FadeTime seconds; FadeTime must be above zero or i never grows.

@@ -65,12 +65,13 @@ public class Awareness : MonoBehaviour {
 		{
 			if(AwarenessList.Count > 1)
 			{
-				// If the first entry has been destroyed, the scan is skipped and that destroyed
-				// entry is returned as it is.
+				// The scan starts from the first live entry, so destroyed entries are never returned
+				// while a live one remains.
 				GameObject retVal = AwarenessList[0];
+				for(int j=1; retVal == null && j < AwarenessList.Count; j++) retVal = AwarenessList[j];
 				if(retVal != null)
 				{
-					float minDistance=Vector3.Distance(AwarenessList[0].transform.position,this.transform.position);
+					float minDistance=Vector3.Distance(retVal.transform.position,this.transform.position);
 					for(int i=1; i< AwarenessList.Count; i++)
 					{
 						if(AwarenessList[i] != null)
@@ -111,9 +112,10 @@ public class Awareness : MonoBehaviour {
     void OnEnable()
     {
 		// The list is rebuilt or emptied on every enable, so awareness never carries over a
-		// disable.
+		// disable; the purge starts again with it.
 		if( AwarenessList == null ) AwarenessList = new List<GameObject>();
 		else AwarenessList.Clear();
+		StartCoroutine(PurgeAwareness());
     }
 	
 	void OnDisable()

@@ -80,11 +80,11 @@ public class ExitSignsController : MonoBehaviour
 
     public void DeploySign(int CampNumber)
     {
-        // On the end-game level the sign never moves, but the tutorial and the camp 18 check below
-        // still run.
+        // On the end-game level the sign never moves, but the camp is still taken, and the tutorial
+        // and the camp 18 check below still run.
+        campNumber = CampNumber;
         if (Application.loadedLevelName != "DrivingLevel_EndGame")
         {
-            campNumber = CampNumber;
             UpdateSign();
             Hashtable hash = new Hashtable();
             hash.Add("position", roadSignsDeployedPosition.transform.position);

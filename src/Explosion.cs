@@ -125,6 +125,9 @@ public class Explosion : MonoBehaviour {
 			tl += Time.deltaTime;
 			yield return true;
 		}
+		// The last step above falls short of t, so the full size is set once the time is up.
+		if(ExplosionSphere != null)
+			ExplosionSphere.transform.localScale = targetScale;
 		yield return false;
 	}
 	

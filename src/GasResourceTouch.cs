@@ -15,9 +15,9 @@ public class GasResourceTouch : MonoBehaviour
 	
 	void Start()
 	{		
-		// An exact name match; DrivingLevel variants with suffixes skip the lookup, and with no
-		// TruckFuel found the control hides itself.
-		if (Application.loadedLevelName == "DrivingLevel")
+		// A prefix match, as the touch handler uses, so DrivingLevel variants with suffixes look
+		// it up too; with no TruckFuel found the control hides itself.
+		if (Application.loadedLevelName.StartsWith("DrivingLevel"))
 		{	
 			if (truckFuel == null)
 			{

@@ -117,8 +117,8 @@ public class PartsResourceTouch : MonoBehaviour
 	{
 		if (!PauseSystem.IsPlayerInputDisabled)
 		{
-			// Parts cannot be dropped in the scene named exactly DrivingLevel.
-			if (Application.loadedLevelName != "DrivingLevel")
+			// Parts cannot be dropped in any driving level.
+			if (!Application.loadedLevelName.StartsWith("DrivingLevel"))
 			{
 				if (PlayerInfo.PartsHeld > 0)
 				{

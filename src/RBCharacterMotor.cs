@@ -98,10 +98,10 @@ public class RBCharacterMotor : MonoBehaviour {
 	}
 	
 	void Move(Vector3 motion){
-		// The motion argument is ignored; speed comes from Speed scaled by heading, so the mover
-		// does not push while facing away (heading at or below 0) and reaches full speed only when
-		// facing the target.
-		Vector3 targetVelocity	= transform.forward * Speed * Mathf.Clamp01(heading);
+		// The motion for this step, as a velocity, is scaled by heading, so the mover does not push
+		// while facing away (heading at or below 0) and reaches the asked speed only when facing
+		// the target.
+		Vector3 targetVelocity	= motion / Time.deltaTime * Mathf.Clamp01(heading);
 		Vector3 velocity		= rigidbody.velocity;
 		Vector3 velocityChange	= targetVelocity - velocity;
 		// Zeroing the vertical change leaves gravity and jumps to the physics engine.
@@ -162,9 +162,9 @@ public class RBCharacterMotor : MonoBehaviour {
 		performMove = false;
 		performTurn = true;
 		
-		// Waits for FixedUpdate to set headingToward; it never ends if turning is off or the
-		// target is under the turn cutoff distance.
-		while (!headingToward ) {
+		// Waits for FixedUpdate to set headingToward, or ends at once when the target is under the
+		// turn cutoff distance, where there is nothing to face; it never ends if turning is off.
+		while (!headingToward && (Destination - transform.position).magnitude >= 0.01f) {
 			yield return 0;
 		}
 		yield break;

@@ -27,14 +27,15 @@ public class RightColliderDetection : MonoBehaviour
         Debug.Log(other.gameObject.name + " entered the trigger of " + gameObject.name);
         if (detectionType == DetectionType.Entrance)
         {
-            // The road's right collider has to enter first; if the truck arrives earlier,
-            // roadColliderRight is still null.
+            // The road's right collider usually enters first; if the truck arrives earlier, it is
+            // looked up by name, as the exit detector does.
             if (other.gameObject.name == "RoadColliderRight")
             {
                 roadColliderRight = other.collider;
             }
             else if (other.gameObject.name == "PlayerTruck")
             {
+                if (roadColliderRight == null) roadColliderRight = GameObject.Find("RoadColliderRight").collider;
                 // Opens the right edge of the road so the truck can drive into the exit lane.
                 roadColliderRight.collider.isTrigger = true;
                 if (esc != null)

@@ -20,8 +20,9 @@ public class SelroraSkinSwapper : MonoBehaviour {
 	/// offset by 0.5 to use the right half of that texture.
 	/// </summary>
 	internal void UpdateSkin(){
-		// No texture or offset is reset here. Going back to Selrora after another skin keeps the
-		// earlier texture and offset.
+		// The offset is reset first, so a skin without one shows the left half. No texture is
+		// reset: going back to Selrora after another skin keeps the earlier texture.
+		Player_Selrora.Instance.mat.SetTextureOffset("_MainTex", Vector2.zero);
 		if(skin == Skin.Selrora){}
 		else if(skin == Skin.Ash){
 			Player_Selrora.Instance.mat.SetTextureOffset("_MainTex", new Vector2(0.5f,0));

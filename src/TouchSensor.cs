@@ -10,10 +10,11 @@ public class TouchSensor : MonoBehaviour {
 	
 	/// <summary>
 	/// True while at least one tracked object remains; touches that failed the trigger or layer
-	/// filters are never counted.
+	/// filters are never counted. Destroyed objects send no exit, so their entries are dropped here.
 	/// </summary>
 	public bool TouchingSomething{
 		get{
+			TouchingList.RemoveAll(o => o == null);
 			if (TouchingList.Count > 0){
 				return true;
 			} else
@@ -59,8 +60,7 @@ public class TouchSensor : MonoBehaviour {
 	void OnDisable() {
 		if(TouchingList != null) {
 			TouchingList.Clear();
-			// While disabled the list is null, and handlers that use it without checking would
-			// throw.
+			// While disabled the list is null; the handlers below ignore touches while disabled.
 			TouchingList = null;
 		}
 	}	
@@ -69,6 +69,7 @@ public class TouchSensor : MonoBehaviour {
 	// adds the gameobject of the entered rigidbody to a list
 	// sends a StartedTouching message
 	void OnTouchEnter( Collider other ) {
+		if(!enabled) return;
 		if(verbose) {
 			Debug.Log(name + " TouchEntered by " + other.gameObject.name, gameObject);
 		}
@@ -121,6 +122,7 @@ public class TouchSensor : MonoBehaviour {
 	// re-sends the StillTouching message at every update to do interactions
 	// assumes everything in the List is still touching because triggers consistently remove items
 	void OnTouchStay( Collider other ) {
+		if(!enabled) return;
 		if(OnlyAwareOfPhysical && other.isTrigger) {
 			return;
 		}
@@ -146,6 +148,7 @@ public class TouchSensor : MonoBehaviour {
 
 	// special event handler for CharacterController hits
     void OnControllerColliderHit( ControllerColliderHit hit ) {
+		if(!enabled) return;
 		if(verbose) {
 			Debug.Log("CharController TouchSensor :" + gameObject.name + " was touched " + hit.gameObject.name, gameObject);
 		}
@@ -162,8 +165,9 @@ public class TouchSensor : MonoBehaviour {
     // Collider exited some AwareBoundary
     // remove the gameobject from the tracked list
 	void OnTouchExit( Collider other ) {
-		// Other may be null when the touched object was destroyed; its list entry then stays until
-		// the sensor is disabled.
+		if(!enabled) return;
+		// Other may be null when the touched object was destroyed; its list entry is then dropped
+		// by TouchingSomething.
 		if(other!=null){
 			if(verbose) {
 				Debug.Log("StoppedTouching " + other.gameObject.name);

@@ -133,7 +133,9 @@ public class TruckLocomotion : MonoBehaviour, IPausable {
 				yield return new WaitForSeconds(3.5f);
 			}
 
-			if(PlayerInfo.TruckFuel <= 0) {
+			// The tank's own level: the stored fuel is written only when the tank is destroyed.
+			TruckFuel tank = GetComponent<TruckFuel>();
+			if((tank != null ? tank.Fuel : PlayerInfo.TruckFuel) <= 0) {
 				this.miscSoundSource.clip = this.OutOfGasSound;
 				this.miscSoundSource.Play();
 			}

@@ -15,7 +15,8 @@ public class WarningAlertController : MonoBehaviour
 	
 	void AwarenessEntered(UnityEngine.Object other)
 	{
-		if(ZombieInArea())
+		// One alarm at a time; it runs until the area is clear.
+		if(!ZombieApproaching && ZombieInArea())
 		{
 			ZombieApproaching = true;
 			StartCoroutine(ResetAlarm());			
@@ -30,6 +31,8 @@ public class WarningAlertController : MonoBehaviour
 	{
 		foreach(GameObject o in TileAwareness.AwarenessList)
 		{
+			// A destroyed entry waits for the awareness purge; it is no intruder.
+			if(o == null) continue;
 			Zombie z = o.GetComponent<Zombie>();
 			if(TrapA.zombie != z && TrapB.zombie != z)
 			{

@@ -27,7 +27,7 @@ public class WarningLightBlinker : MonoBehaviour {
 			offWidget.SetActive(!onWidget.activeInHierarchy);
 			if(onWidget.activeInHierarchy) {
 				if(blinkerOn!=null)
-				    NGUITools.PlaySound(engineWarning, 0.75f);
+				    NGUITools.PlaySound(blinkerOn, 0.75f);
 			}
 			Invoke("ToggleLightWidgets",blinkTime);
 		}

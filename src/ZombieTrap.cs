@@ -9,10 +9,10 @@ public class ZombieTrap : MonoBehaviour
 	
 	void AwarenessEntered(UnityEngine.Object other)
 	{
-		if(!gotZombie)
+		if(!gotZombie && ((Collider)other).GetComponent<Zombie>() != null)
 		{
-			// Set before any checks, so only the first object that enters is taken, even if it is
-			// not trapped.
+			// Set before any checks, so only the first zombie that enters is taken, even if it is
+			// not trapped; other objects are passed over.
 			gotZombie = true;
 			Collider other2 = (Collider)other;
 			if(verbose) Debug.Log("Zombie Trap aware of "+(other2).gameObject.name);
@@ -31,8 +31,8 @@ public class ZombieTrap : MonoBehaviour
 	
 	void Update()
 	{
-		// If the zombie was not taken or has retargeted, the trap is freed to take another.
-		if(gotZombie && zombie.target != gameObject)
+		// If the zombie was not taken, has retargeted or is gone, the trap is freed to take another.
+		if(gotZombie && (zombie == null || zombie.target != gameObject))
 		{
 			gotZombie = false;
 		}

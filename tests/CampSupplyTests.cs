@@ -79,10 +79,13 @@ public class CampSupplyTests : CampSupplyTest
 		Tap(campParts);
 		Tap(packFood);
 		Assert.Equal(new[] { 0, 0, 1 }, new[] { PlayerInfo.PartsHeld, PlayerInfo.FoodHeld, PlayerInfo.CampFoodHeld });
+		Host.Run(0.6f);
 		Tap(packCancel);
 		Assert.True(Host.RunUntil(() => NpcLine() == "All right. Come back when you are ready to go out.", 5f));
 		Host.Run(1f);
 		Assert.False(packModel.activeSelf);
+		// the pack faded out on screen before it went
+		Assert.True(packModel.renderer.material.color.a < 0.5f);
 		Assert.False(PauseSystem.IsPlayerInputDisabled);
 		Assert.False(FindGate().open);
 		Assert.True(player.transform.position.z < 4f);

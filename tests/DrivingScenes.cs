@@ -359,10 +359,10 @@ public abstract class DrivingScene : GameTest
 	}
 
 	/// <summary>
-	/// Starts the driving level at a camp for a returning player (the first-time lines off), as
-	/// the game loads it; the truck waits for StartTruck.
+	/// Starts the driving level (or its variant named `scene`) at a camp for a returning player
+	/// (the first-time lines off), as the game loads it; the truck waits for StartTruck.
 	/// </summary>
-	protected void LoadDrivingLevel(int camp)
+	protected void LoadDrivingLevel(int camp, string scene = "DrivingLevel")
 	{
 		PlayerInfo.CampSite = camp;
 		PlayerInfo.FirstDrive = PlayerInfo.FirstExit = PlayerInfo.FirstTruckDamage = PlayerInfo.FirstLowGasTank = false;
@@ -373,7 +373,7 @@ public abstract class DrivingScene : GameTest
 		DL_SegmentSet forest = Region("Forest", exit, true), desert = Region("Desert", exit, true);
 		DL_SegmentSet city = Region("City", exit, false);
 		GameObject spawners = SpawnerGroup();
-		Host.AddScene("DrivingLevel", () =>
+		Host.AddScene(scene, () =>
 		{
 			new GameObject("solriniaTouch").AddComponent<solriniaTouch>();
 			BuildHudParts();
@@ -397,7 +397,7 @@ public abstract class DrivingScene : GameTest
 			if (extra != null)
 				extra();
 		});
-		Host.StartScene("DrivingLevel");
+		Host.StartScene(scene);
 	}
 
 	/// <summary>Starts the engine as the calendar does once the level is shown.</summary>

@@ -219,6 +219,66 @@ public class DrivingTests : DrivingScene
 		Assert.Empty(Host.exceptions);
 	}
 
+	[Fact]
+	public void AZombieBlownUpInsideTheTruckIsNoLongerTouchedAndAGateOnlyTheCabCrossesStillOpensTheLane()
+	{
+		GameObject zombie = null;
+		extra = () =>
+		{
+			zombie = (GameObject)Object.Instantiate(zombiePrefab, new Vector3(0f, 0f, 5f), Quaternion.identity);
+			GameObject gate = Child("Entrance", null, new Vector3(-0.6f, 0f, 14f));
+			Box(gate, Vector3.zero, new Vector3(1f, 1f, 0.5f), true);
+			gate.AddComponent<RightColliderDetection>().CampNumber = 5;
+		};
+		LoadDrivingLevel(1);
+		StartTruck();
+		Host.Press(RoadPoint(0f, 4f));
+		TouchSensor sensor = truck.GetComponent<TouchSensor>();
+		Assert.True(Host.RunUntil(() => sensor.TouchingSomething, 2f));
+		Assert.True(Host.RunUntil(() => zombie == null, 1f));
+		Assert.False(sensor.TouchingSomething);
+		Assert.True(Host.RunUntil(() => signs.Exit.text == "Take Exit 5", 4f));
+		Assert.True(GameObject.Find("RoadColliderRight").collider.isTrigger);
+		Assert.Empty(Host.exceptions);
+	}
+
+	/// <summary>A HUD counter with its touch script, on the UI layer, seen by the HUD camera at the foot of the screen at x.</summary>
+	static Vector2 Counter<T>(float x) where T : Component
+	{
+		GameObject b = Obj(typeof(T).Name, new Vector3(1488f + x, -334f, 0f));
+		GameTest.Box(b, new Vector3(60f, 60f, 1f), 5);
+		b.AddComponent<UIResourceBttnTapResponse>();
+		b.AddComponent<T>();
+		return new Vector2(x, 50f);
+	}
+
+	[Fact]
+	public void OnTheEndGameRoadTheFuelCounterRefuelsAndALongPressOnThePartsKeepsThem()
+	{
+		Vector2 fuel = Vector2.zero, parts = Vector2.zero;
+		extra = () =>
+		{
+			Camera hud = Obj("HudCamera", new Vector3(2000f, 0f, -10f)).AddComponent<Camera>();
+			hud.orthographic = true;
+			hud.orthographicSize = 384f;
+			hud.gameObject.AddComponent<solriniaTouchRepeater>().PickableLayer = 1 << 5;
+			fuel = Counter<GasResourceTouch>(200f);
+			parts = Counter<PartsResourceTouch>(300f);
+		};
+		PlayerInfo.TruckFuel = 0.5f;
+		PlayerInfo.GasHeld = PlayerInfo.PartsHeld = 1;
+		LoadDrivingLevel(17, "DrivingLevel_EndGame");
+		Host.Step();
+		Host.Tap(fuel);
+		Assert.Equal(0, PlayerInfo.GasHeld);
+		Assert.True(truck.GetComponent<TruckFuel>().Fuel > 0.95f);
+		Host.Press(parts);
+		Host.Run(1.2f);
+		Host.Release();
+		Assert.Equal(1, PlayerInfo.PartsHeld);
+		Assert.Empty(Host.exceptions);
+	}
+
 	/// <summary>A tree tile whose tree, with its fader, stands halfway between the camera and the player.</summary>
 	static Renderer TreeBetween(Vector3 eye, Vector3 player)
 	{

@@ -250,7 +250,7 @@ public class PlayLevel
 		GameObject t = Child(tile, name);
 		t.transform.position = at;
 		ZombieTrap trap = t.AddComponent<ZombieTrap>();
-		Senses(t, 1f, 1 << ZombieLayer, 2);
+		Senses(t, 1f, 1 << ZombieLayer | 1 << PlayerLayer, 2);
 		return trap;
 	}
 

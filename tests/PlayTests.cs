@@ -183,6 +183,34 @@ public class PlayTests : GameTest
 		Host.Tap(new Vector2(500, 400));
 		Host.Run(0.5f);
 		Assert.False(PauseSystem.IsPaused);
+		// one alarm ran, so the line is not said again
+		Host.Run(4f);
+		Assert.Equal("", l.Said);
+		Assert.Empty(Host.exceptions);
+	}
+
+	[Fact]
+	public void Camp10APlayerOnATrapLeavesItEmptyAndAZombieBlownUpOnTheTileIsForgotten()
+	{
+		PlayerInfo.GasHeld = 1;
+		WarningAlertController tile = null;
+		Zombie z = null;
+		PlayLevel l = PlayLevel.Load(new Vector3(0, 1, -6), lv =>
+		{
+			tile = PlayLevel.TrapTile(new Vector3(0, 0, 5), 6, new Vector3(-4, 0, 5), new Vector3(4, 0, 5));
+			z = PlayLevel.Zombie("Zombie", new Vector3(-2, 1, 3.5f), 0.5f);
+		});
+		l.TapWorld(new Vector3(-4, 0, 5));
+		Assert.True(Host.RunUntil(() => Flat(l.player.transform.position, new Vector3(-4, 0, 5)) < 0.3f, 6f));
+		l.TapWorld(new Vector3(-1, 0, 5));
+		Assert.True(Host.RunUntil(() => l.player.state == Player_Selrora.State.Idle, 3f));
+		Host.Tap(l.On(l.gas));
+		Assert.True(Host.RunUntil(() => z == null, 4f));
+		Assert.Same(l.player.gameObject, tile.TileAwareness.GetClosest());
+		l.TapWorld(new Vector3(0, 0, -3));
+		Assert.True(Host.RunUntil(() => l.player.transform.position.z < -2.5f, 6f));
+		Assert.False(tile.TileAwareness.AwareOfSomething);
+		Assert.True(Host.RunUntil(() => tile.TrapLightA.state == TrapLight.State.Red && tile.TrapLightB.state == TrapLight.State.Red, 5f));
 		Assert.Empty(Host.exceptions);
 	}
 

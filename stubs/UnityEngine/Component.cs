@@ -53,6 +53,8 @@ namespace UnityEngine
 
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
+			if (!Startable())
+				return null;
 			Coroutine c = new Coroutine(this, routine);
 			coroutines.Add(c);
 			c.Advance();
@@ -61,6 +63,8 @@ namespace UnityEngine
 		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
 		public Coroutine StartCoroutine(string methodName, object value)
 		{
+			if (!Startable())
+				return null;
 			IEnumerator routine = Engine.Invoke(this, methodName, value, value != null) as IEnumerator;
 			if (routine == null)
 			{
@@ -71,6 +75,15 @@ namespace UnityEngine
 			coroutines.Add(c);
 			c.Advance();
 			return c;
+		}
+
+		/// <summary>As in Unity, an inactive object starts no coroutine: the error is logged.</summary>
+		bool Startable()
+		{
+			if (gameObject.activeInHierarchy)
+				return true;
+			Debug.LogError("Coroutine couldn't be started because the game object '" + name + "' is inactive!");
+			return false;
 		}
 
 		public void StopAllCoroutines()
