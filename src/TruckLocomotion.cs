@@ -134,8 +134,7 @@ public class TruckLocomotion : MonoBehaviour, IPausable {
 			}
 
 			// The tank's own level: the stored fuel is written only when the tank is destroyed.
-			TruckFuel tank = GetComponent<TruckFuel>();
-			if((tank != null ? tank.Fuel : PlayerInfo.TruckFuel) <= 0) {
+			if(GetComponent<TruckFuel>().Fuel <= 0) {
 				this.miscSoundSource.clip = this.OutOfGasSound;
 				this.miscSoundSource.Play();
 			}
