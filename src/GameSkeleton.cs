@@ -448,8 +448,7 @@ public class GameSkeleton : MonoBehaviour {
 			campClears++;	
 		}
 		
-		float completionBonus = (float)campClears;
-		score *= completionBonus;
+		score *= campClears;
 		score *= 1000;
 		score += (PlayerInfo.ZombiesBlownUp + PlayerInfo.ZombiesRanOver);
 		
