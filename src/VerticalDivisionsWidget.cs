@@ -13,7 +13,7 @@ public class VerticalDivisionsWidget : MonoBehaviour
 		Gizmos.color = WidgetColor;
 
 		// orthographicSize is half the view height, so lines run from minus to plus this value.
-		float sceen_height = camera2D.orthographicSize;
+		float scene_height = camera2D.orthographicSize;
 		float scene_width = camera2D.orthographicSize * camera2D.aspect;
 
 		// Using <= draws divisions + 1 lines, including both edges.
@@ -21,17 +21,17 @@ public class VerticalDivisionsWidget : MonoBehaviour
 		{
 			// With half width 8 and 4 divisions, lines fall every 4 units: -8, -4, 0, 4, 8.
 			float offset_width = i * (scene_width * 2.0f) / horizontalDivisions;
-			Vector3 start = new Vector3(-scene_width + offset_width,  sceen_height, 0);
-			Vector3 end = new Vector3(-scene_width + offset_width, -sceen_height , 0);
+			Vector3 start = new Vector3(-scene_width + offset_width,  scene_height, 0);
+			Vector3 end = new Vector3(-scene_width + offset_width, -scene_height , 0);
 
 			Gizmos.DrawLine(transform.TransformPoint (start), transform.TransformPoint (end));
 		}
 
 		for(int i = 0; i <= verticalDivisions; i++)
 		{
-			float offset_height = i * (sceen_height * 2.0f) / verticalDivisions;
-			Vector3 start = new Vector3(-scene_width,  -sceen_height + offset_height, 0);
-			Vector3 end = new Vector3(scene_width, -sceen_height + offset_height, 0);
+			float offset_height = i * (scene_height * 2.0f) / verticalDivisions;
+			Vector3 start = new Vector3(-scene_width,  -scene_height + offset_height, 0);
+			Vector3 end = new Vector3(scene_width, -scene_height + offset_height, 0);
 			
 			Gizmos.DrawLine(transform.TransformPoint (start), transform.TransformPoint (end));
 		}
