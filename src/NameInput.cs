@@ -126,9 +126,9 @@ public class NameInput : MonoBehaviour {
 		if (PlayerInfo.Name.StartsWith(" Selrora")) {
 			int intCheat = 1;
 			
-			string test1 = System.Text.RegularExpressions.Regex.Match(PlayerInfo.Name,@"\d+").Value;
-			if (test1 != string.Empty) {
-				intCheat = int.Parse(test1);
+			string campDigits = System.Text.RegularExpressions.Regex.Match(PlayerInfo.Name,@"\d+").Value;
+			if (campDigits != string.Empty) {
+				intCheat = int.Parse(campDigits);
 				
 			}
 			

@@ -80,15 +80,15 @@ public class TipScript : MonoBehaviour
 		{
 			// Throws if the sheet has no Scavenging tag; Random.Range with an empty bucket gives 0
 			// and the index then fails.
-			tagBucket _tag = tagBucketDictionary["Scavenging"];
-			int stringID = _tag.stringIDs[Random.Range(0, _tag.stringIDs.Count)];
+			tagBucket bucket = tagBucketDictionary["Scavenging"];
+			int stringID = bucket.stringIDs[Random.Range(0, bucket.stringIDs.Count)];
 			// Turns the literal backslash-n in the sheet into a real line break.
 			spriteFont.text = strings[stringID].Replace("\\n", "\n");
 		}
 		else if(Application.loadedLevelName.StartsWith("DrivingLevel"))
 		{
-			tagBucket _tag = tagBucketDictionary["Driving"];
-			int stringID = _tag.stringIDs[Random.Range(0, _tag.stringIDs.Count)];
+			tagBucket bucket = tagBucketDictionary["Driving"];
+			int stringID = bucket.stringIDs[Random.Range(0, bucket.stringIDs.Count)];
 			spriteFont.text = strings[stringID].Replace("\\n", "\n");
 		}
 	}
