@@ -45,20 +45,20 @@ public class PauseSystem : MonoBehaviour {
 		DisablePlayerInput = false;
 	}
 	
-	public static void RegisterPausable(IPausable go) {
+	public static void RegisterPausable(IPausable pausable) {
 		if (Instance == null) {
 			// Creates the system on demand so objects can register before one exists in the scene.
 			new GameObject("PauseSystem").AddComponent<PauseSystem>();
 		}
 		
 		
-		if (!Pausables.Contains(go))
-			Pausables.Add(go);
+		if (!Pausables.Contains(pausable))
+			Pausables.Add(pausable);
 	}
 	
-	public static void UnRegisterPausable(IPausable go) {
-		if (Pausables.Contains(go)) 
-			Pausables.Remove(go);
+	public static void UnRegisterPausable(IPausable pausable) {
+		if (Pausables.Contains(pausable)) 
+			Pausables.Remove(pausable);
 	}
 
 
