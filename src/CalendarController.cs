@@ -245,47 +245,47 @@ public class CalendarController : MonoBehaviour {
         NextDayTexture.SetPixels(x, y, Yg.width, Yg.height, pixels);
         
         // Get strings representing the two numbers
-        string ones = day.ToString();
+        string currentDayDigits = day.ToString();
         // The next page shows day + 1. This method only runs while day is below 30, so both
         // numbers have one or two digits.
-        string twos = (day+1).ToString();
+        string nextDayDigits = (day+1).ToString();
         
-        if (ones.Length == 1) {
-            BMGlyph g0 = bmf.GetGlyph((int)ones[0]);
+        if (currentDayDigits.Length == 1) {
+            BMGlyph g0 = bmf.GetGlyph((int)currentDayDigits[0]);
 
-            GetPixelsForGlyph(ones[0]);
+            GetPixelsForGlyph(currentDayDigits[0]);
             CurrentDayTexture.SetPixels(texWidth/2 - g0.width/2,y_Digits, g0.width,g0.height, pixels);
-        } else if (ones.Length == 2) {
-            BMGlyph g0 = bmf.GetGlyph((int)ones[0]);
-            BMGlyph g1 = bmf.GetGlyph((int)ones[1]);
+        } else if (currentDayDigits.Length == 2) {
+            BMGlyph g0 = bmf.GetGlyph((int)currentDayDigits[0]);
+            BMGlyph g1 = bmf.GetGlyph((int)currentDayDigits[1]);
             
             // Example for two digits: widths of 10 and 12 give 25. The first digit goes at 64 - 12
             // = 52 and the second at 52 + 10 + 3 = 65.
             runningWidth = g0.width+g1.width+kern;
             
-            GetPixelsForGlyph(ones[0]);
+            GetPixelsForGlyph(currentDayDigits[0]);
             CurrentDayTexture.SetPixels(texWidth/2 - runningWidth/2,y_Digits, g0.width,g0.height, pixels);
-            GetPixelsForGlyph(ones[1]);
+            GetPixelsForGlyph(currentDayDigits[1]);
             CurrentDayTexture.SetPixels(texWidth/2 - runningWidth/2+g0.width+kern,y_Digits, g1.width,g1.height, pixels);
         } else {
             Debug.LogError("The length of the current day is neither 1 nor 2.  WTF?");   
         }
               
-        // Now Draw the ones in the next page:
-        if (twos.Length == 1) {
-            BMGlyph g0 = bmf.GetGlyph((int)twos[0]);
+        // Now Draw the digits in the next page:
+        if (nextDayDigits.Length == 1) {
+            BMGlyph g0 = bmf.GetGlyph((int)nextDayDigits[0]);
             
-            GetPixelsForGlyph(twos[0]);
+            GetPixelsForGlyph(nextDayDigits[0]);
             NextDayTexture.SetPixels(texWidth/2 - g0.width/2,y_Digits, g0.width,g0.height, pixels);
-        } else if (twos.Length == 2) {
-            BMGlyph g0 = bmf.GetGlyph((int)twos[0]);
-            BMGlyph g1 = bmf.GetGlyph((int)twos[1]);
+        } else if (nextDayDigits.Length == 2) {
+            BMGlyph g0 = bmf.GetGlyph((int)nextDayDigits[0]);
+            BMGlyph g1 = bmf.GetGlyph((int)nextDayDigits[1]);
             
             runningWidth = g0.width+g1.width+kern;
             
-            GetPixelsForGlyph(twos[0]);
+            GetPixelsForGlyph(nextDayDigits[0]);
             NextDayTexture.SetPixels(texWidth/2 - runningWidth/2,y_Digits, g0.width,g0.height, pixels);
-            GetPixelsForGlyph(twos[1]);
+            GetPixelsForGlyph(nextDayDigits[1]);
             NextDayTexture.SetPixels(texWidth/2 - runningWidth/2+g0.width+kern,y_Digits, g1.width,g1.height, pixels);
         } else {
             Debug.LogError("The length of the next day is neither 1 nor 2.  WTF?");   
