@@ -31,11 +31,11 @@ public class CampLeader6 : Character
 	{
 		CharacterName = "Flint";
 		
-		CampLeader g = gameObject.GetComponent<CampLeader>();
+		CampLeader camp = gameObject.GetComponent<CampLeader>();
 		// The dialogue sheet comes from the CampLeader component on this object, not from this
 		// class's own CampDialogues list. The index is CampSite minus 2, so CampSite must be at
 		// least 2 and within that list's range.
-		dialogue = new DialogueSheetReader(g.CampDialogues[(PlayerInfo.CampSite-2)]);
+		dialogue = new DialogueSheetReader(camp.CampDialogues[(PlayerInfo.CampSite-2)]);
 		NextState();
 	}
 

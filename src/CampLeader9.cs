@@ -25,8 +25,8 @@ public class CampLeader9 : Character
 	{
 		CharacterName = "Bill Colter";
 		
-		CampLeader g = gameObject.GetComponent<CampLeader>();
-		dialogue = new DialogueSheetReader(g.CampDialogues[(PlayerInfo.CampSite-2)]);
+		CampLeader camp = gameObject.GetComponent<CampLeader>();
+		dialogue = new DialogueSheetReader(camp.CampDialogues[(PlayerInfo.CampSite-2)]);
 		NextState();
 	}
 	
