@@ -209,8 +209,7 @@ public class CampLeader4 : Character {
 	/// </summary>
 	void OnGUI () {
 		if (verbose) {
-			string camp4Located = "Camp4Located: " + PlayerInfo.Camp4Located.ToString();
-			if (GUI.Button(new Rect(300, 100, 200, 20), camp4Located)) {
+			if (GUI.Button(new Rect(300, 100, 200, 20), "Camp4Located: " + PlayerInfo.Camp4Located.ToString())) {
 				PlayerInfo.Camp4Located = true;
 			}
 		}
