@@ -27,8 +27,7 @@ public class DialogCheckBox : MonoBehaviour {
 		/// A checkbox is in a radio group only when its direct parent carries DialogRadioGroup.
 		/// </summary>
 		DialogRadioGroup GetRadioParent(){
-				DialogRadioGroup Parent = transform.parent.GetComponent<DialogRadioGroup>();
-				return Parent;
+				return transform.parent.GetComponent<DialogRadioGroup>();
 			}
 	
 		void PerformRadioButtonDuties(){
