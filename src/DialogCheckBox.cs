@@ -34,11 +34,11 @@ public class DialogCheckBox : MonoBehaviour {
 				// Unchecking never touches the siblings, so a group can end with nothing checked.
 				if (Checked){
 						// Iterate across all other checkboxes under the same radio button in this dialog and turn off other any on
-						DialogCheckBox[] dialogs = transform.parent.GetComponentsInChildren<DialogCheckBox>();
-					foreach (DialogCheckBox dialog in dialogs){
-						if (dialog != this){
-								dialog.Checked = false;
-								dialog.UpdateVisualStatus();
+						DialogCheckBox[] checkBoxes = transform.parent.GetComponentsInChildren<DialogCheckBox>();
+					foreach (DialogCheckBox checkBox in checkBoxes){
+						if (checkBox != this){
+								checkBox.Checked = false;
+								checkBox.UpdateVisualStatus();
 								}
 							}
 					
