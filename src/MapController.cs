@@ -45,8 +45,7 @@ public class MapController : MonoBehaviour
 
 	void Start()
 	{
-		GameSkeleton gam = GameSkeleton.instance;
-		Debug.Log(gam.ToString());
+		Debug.Log(GameSkeleton.instance.ToString());
 		foreach(MapSceneCampSite mcs in CampSites)
 		{
 			mcs.UpdateCampsiteVis();
