@@ -59,8 +59,7 @@ public class PlayerDialog : TextDialog {
 	//important not to make static or it won't work.
 	internal IEnumerator AskDialog(string[] answers, bool hideAfterwards) {
 
-		GameObject go = Player_Selrora.Instance.gameObject;
-				base.SetupSpeaking(go);
+				base.SetupSpeaking(Player_Selrora.Instance.gameObject);
 		NGUITools.SetActive(nameLabel.gameObject, false);
 		NGUITools.SetActive(textLabel.gameObject, false);
 		
