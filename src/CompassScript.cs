@@ -59,9 +59,9 @@ public class CompassScript : MonoBehaviour {
 		if(startAligning) {
 			// The vector runs from exit to player and is flattened to the ground, so the angle is
 			// measured in the xz plane against world +z.
-			var tempV3 = playerTX.position-exitPosition;
+			var exitToPlayer = playerTX.position-exitPosition;
 			
-			var toVector = new Vector3(tempV3.x,0,tempV3.z).normalized;
+			var toVector = new Vector3(exitToPlayer.x,0,exitToPlayer.z).normalized;
 			
 			angleDiff = Vector3.Angle(new Vector3(0,0,1), toVector);
 			angleSign = Math3d.AngleDir(new Vector3(0,0,1), (playerTX.transform.position-exitPosition).normalized, Vector3.up);
