@@ -166,8 +166,8 @@ public class JournalScript : MonoBehaviour
 			Camp3Visible = false;
 		}
 
-		QC.SetActive(Camp4Visible);	
-		QD.SetActive(Camp3Visible);
+		QC.SetActive(Camp3Visible);	
+		QD.SetActive(Camp4Visible);
 	
 		if(camp1)
 		{
