@@ -14,9 +14,9 @@ public class ZombieTrap : MonoBehaviour
 			// Set before any checks, so only the first zombie that enters is taken, even if it is
 			// not trapped; other objects are passed over.
 			gotZombie = true;
-			Collider other2 = (Collider)other;
-			if(verbose) Debug.Log("Zombie Trap aware of "+(other2).gameObject.name);
-			zombie = other2.GetComponent<Zombie>();
+			Collider otherCollider = (Collider)other;
+			if(verbose) Debug.Log("Zombie Trap aware of "+(otherCollider).gameObject.name);
+			zombie = otherCollider.GetComponent<Zombie>();
 			// A zombie already locked onto something is taken only if that target is the player.
 			if(!zombie.HoldFocus)
 			{
