@@ -180,23 +180,23 @@ public class CollectionLevelController : MonoBehaviour {
 			}
 		}
 		
-		Vector3[] FodLocations = PlayerInfo.FoodLocations;
-		if(FodLocations.Length > 0) {
-			foreach (Vector3 vec in FodLocations) {
+		Vector3[] FoodLocations = PlayerInfo.FoodLocations;
+		if(FoodLocations.Length > 0) {
+			foreach (Vector3 vec in FoodLocations) {
 				SpawnAtLocation(FoodPrefab, vec);
 			}
 		}
 		
-		Vector3[] PrtLocations = PlayerInfo.PartsLocations;
-		if(PrtLocations.Length > 0) {
-			foreach (Vector3 vec in PrtLocations) {
+		Vector3[] PartsLocations = PlayerInfo.PartsLocations;
+		if(PartsLocations.Length > 0) {
+			foreach (Vector3 vec in PartsLocations) {
 				SpawnAtLocation(PartsPrefab, vec);
 			}
 		}
 		
-		Vector3[] GaLocations = PlayerInfo.FuelLocations;
-		if(GaLocations.Length > 0) {
-			foreach (Vector3 vec in GaLocations) {
+		Vector3[] GasLocations = PlayerInfo.FuelLocations;
+		if(GasLocations.Length > 0) {
+			foreach (Vector3 vec in GasLocations) {
 				SpawnAtLocation(GasPrefab, vec);
 			}
 		}
