@@ -294,7 +294,7 @@ public class CollectionLevelController : MonoBehaviour {
 				}
 			}
 			// If the roster holds no tile 35 or more units from the player, the index below fails.
-			int rand_index = (int)rand.Range(0,tileRoster.Count-1);
+			int rand_index = rand.Range(0,tileRoster.Count-1);
 
 			if(verbose)	Debug.Log("Spawning Reagan");
 			var reag = Instantiate(this.Reagan) as GameObject;
@@ -371,7 +371,7 @@ public class CollectionLevelController : MonoBehaviour {
 						tileRoster.Add(go);
 				}
 			}
-			int rand_index = (int)rand.Range(0,tileRoster.Count-1);
+			int rand_index = rand.Range(0,tileRoster.Count-1);
 			if(verbose)	Debug.Log("Spawning Alien");
 			float dist = 1.5f;
 			// The offset is up to 1.5 units on x and z, so the alien is not always at the centre
@@ -433,8 +433,8 @@ public class CollectionLevelController : MonoBehaviour {
 		{
 			// Each tile is removed once drawn, so no tile is used twice within one call.
 			var rand_index = rand.Range(0,tileRoster.Count-1);
-			spawnTiles.Add(tileRoster[(int)rand_index]);
-			tileRoster.RemoveAt((int)rand_index);
+			spawnTiles.Add(tileRoster[rand_index]);
+			tileRoster.RemoveAt(rand_index);
 		}
 		
 		for(int i=0;i<spawnTiles.Count;i++)
