@@ -454,7 +454,7 @@ public class Player_Selrora : Character, IPausable
 			{
 				if(p.Type == Pickup.PickupType.Health)
 				{
-					if(PlayerInfo.PlayerHealth < 4)
+					if(PlayerInfo.PlayerHealth < maxHealth)
 					{
 						Player_Selrora.Instance.Health++;
 						PlayerInfo.TotalMedsCollected++;
