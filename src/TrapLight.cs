@@ -115,7 +115,6 @@ public class TrapLight : MonoBehaviour
 	void NextState()
 	{
 		// Coroutine names must be each State value plus "State".
-		string next = state.ToString() + "State";
-		StartCoroutine(next);
+		StartCoroutine(state.ToString() + "State");
 	}
 }
