@@ -142,7 +142,7 @@ public class Awareness : MonoBehaviour {
 	                {
 	                    AwarenessList.Add(other.gameObject);
 						// Pass on the message
-						gameObject.SendMessageUpwards("AwarenessEntered",(object)other, SendMessageOptions.DontRequireReceiver);
+						gameObject.SendMessageUpwards("AwarenessEntered",other, SendMessageOptions.DontRequireReceiver);
 						if(AwarenessEntered != null)AwarenessEntered(other.gameObject,null);
 						else if (verbose) Debug.Log("Event was unhooked");
 
@@ -163,7 +163,7 @@ public class Awareness : MonoBehaviour {
 			    {
 					// The upward stay message is sent only in debugVerbose mode, while the stay
 					// event fires on every stay.
-					if(debugVerbose) gameObject.SendMessageUpwards("StillAwareOf", (object)other, SendMessageOptions.DontRequireReceiver);
+					if(debugVerbose) gameObject.SendMessageUpwards("StillAwareOf", other, SendMessageOptions.DontRequireReceiver);
 					if(StillAwareOf != null) StillAwareOf(other.gameObject,null);
 			    }
 				else
@@ -191,7 +191,7 @@ public class Awareness : MonoBehaviour {
 			{
 				if (AwarenessList.Contains(hit.gameObject))
 				{
-					gameObject.SendMessageUpwards("StillAwareOf", (object)hit.collider, SendMessageOptions.DontRequireReceiver);
+					gameObject.SendMessageUpwards("StillAwareOf", hit.collider, SendMessageOptions.DontRequireReceiver);
 					if(StillAwareOf != null) StillAwareOf(hit.gameObject,null);
 				}
 				else
@@ -214,7 +214,7 @@ public class Awareness : MonoBehaviour {
 					{
 						AwarenessList.Remove(other.gameObject);
 
-						gameObject.SendMessageUpwards("AwarenessExited", (object)other, SendMessageOptions.DontRequireReceiver);
+						gameObject.SendMessageUpwards("AwarenessExited", other, SendMessageOptions.DontRequireReceiver);
 						if(AwarenessExited != null) AwarenessExited(other.gameObject,null);
 					}
 			}
