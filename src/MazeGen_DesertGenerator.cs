@@ -71,15 +71,15 @@ public class MazeGen_DesertGenerator : LevelGenerator {
 	/// CanyonBlock; blocks are compared by name, not by reference.
 	/// </summary>
 	bool CheckCellForBlock(Cell2D x, Cell2D r, Cell2D n1, Cell2D n2, Cell2D A, Cell2D B, Cell2D C, Cell2D D){
-		if( ((Block)sh.GetBlock(x)).name == RoadBlock.name &&
-			((Block)sh.GetBlock(r)).name == RoadBlock.name &&
-			((Block)sh.GetBlock(n1)).name == RoadBlock.name &&
-			((Block)sh.GetBlock(n2)).name == RoadBlock.name &&
+		if( sh.GetBlock(x).name == RoadBlock.name &&
+			sh.GetBlock(r).name == RoadBlock.name &&
+			sh.GetBlock(n1).name == RoadBlock.name &&
+			sh.GetBlock(n2).name == RoadBlock.name &&
 			
-			((Block)sh.GetBlock(A)).name == CanyonBlock.name &&
-			((Block)sh.GetBlock(B)).name == CanyonBlock.name &&
-			((Block)sh.GetBlock(C)).name == CanyonBlock.name &&
-			((Block)sh.GetBlock(D)).name == CanyonBlock.name
+			sh.GetBlock(A).name == CanyonBlock.name &&
+			sh.GetBlock(B).name == CanyonBlock.name &&
+			sh.GetBlock(C).name == CanyonBlock.name &&
+			sh.GetBlock(D).name == CanyonBlock.name
 		){
 			return(true);
 		} else {
@@ -408,18 +408,18 @@ public class MazeGen_DesertGenerator : LevelGenerator {
 						// Pools touching the map edge only need a road on the inner side.
 						if(bp.lowerBounds.x == 0){
 							
-							if(((Block)sh.GetBlock(bp.upperBounds.x+1, y)).name == RoadBlock.name) {
+							if(sh.GetBlock(bp.upperBounds.x+1, y).name == RoadBlock.name) {
 								splitHeights.Add(y);
 							}
 							
 						} else if (bp.upperBounds.x == sh.Width-1){
-							if(((Block)sh.GetBlock(bp.lowerBounds.x-1, y)).name == RoadBlock.name) {
+							if(sh.GetBlock(bp.lowerBounds.x-1, y).name == RoadBlock.name) {
 								splitHeights.Add(y);
 							}
 							
 						} else {
-							if(((Block)sh.GetBlock(bp.lowerBounds.x-1, y)).name == RoadBlock.name 
-							&& ((Block)sh.GetBlock(bp.upperBounds.x+1, y)).name == RoadBlock.name) {
+							if(sh.GetBlock(bp.lowerBounds.x-1, y).name == RoadBlock.name 
+							&& sh.GetBlock(bp.upperBounds.x+1, y).name == RoadBlock.name) {
 								splitHeights.Add(y);
 							}
 						}
@@ -468,18 +468,18 @@ public class MazeGen_DesertGenerator : LevelGenerator {
 						
 						if(bp.lowerBounds.y == 0){
 							
-							if(((Block)sh.GetBlock(x, bp.upperBounds.y+1)).name == RoadBlock.name) {
+							if(sh.GetBlock(x, bp.upperBounds.y+1).name == RoadBlock.name) {
 								splitWidths.Add(x);
 							}
 							
 						} else if (bp.upperBounds.y == sh.Length-1){
-							if(((Block)sh.GetBlock(x, bp.lowerBounds.y-1)).name == RoadBlock.name) {
+							if(sh.GetBlock(x, bp.lowerBounds.y-1).name == RoadBlock.name) {
 								splitWidths.Add(x);
 							}
 							
 						} else {
-							if(((Block)sh.GetBlock(x, bp.lowerBounds.y-1)).name == RoadBlock.name 
-							&& ((Block)sh.GetBlock(x, bp.upperBounds.y+1)).name == RoadBlock.name) {
+							if(sh.GetBlock(x, bp.lowerBounds.y-1).name == RoadBlock.name 
+							&& sh.GetBlock(x, bp.upperBounds.y+1).name == RoadBlock.name) {
 								splitWidths.Add(x);
 							}
 						}
@@ -572,11 +572,11 @@ public class MazeGen_DesertGenerator : LevelGenerator {
 		for(int x =2; x < sh.Width-3; x++){
 			ShadowBlock sb1 = sh.GetShadowBlock(x, 1);
 			ShadowBlock sb2 = sh.GetShadowBlock(x, sh.Length-2);
-			if(((Block)sb1.block).name == RoadBlock.name){
+			if(sb1.block.name == RoadBlock.name){
 				sb1.block = CanyonBlock;
 				sh.GetShadowBlock(x, 0).block = CanyonBlock;
 			}
-			if(((Block)sb2.block).name == RoadBlock.name){
+			if(sb2.block.name == RoadBlock.name){
 				sb2.block = CanyonBlock;
 				sh.GetShadowBlock(x, sh.Length-1).block = CanyonBlock;
 			}
@@ -586,11 +586,11 @@ public class MazeGen_DesertGenerator : LevelGenerator {
 		for(int y =2; y < sh.Length-3; y++){
 			ShadowBlock sb1 = sh.GetShadowBlock(1, y);
 			ShadowBlock sb2 = sh.GetShadowBlock(sh.Width-2, y);
-			if(((Block)sb1.block).name == RoadBlock.name){
+			if(sb1.block.name == RoadBlock.name){
 				sb1.block = CanyonBlock;
 				sh.GetShadowBlock(0, y).block = CanyonBlock;
 			}
-			if(((Block)sb2.block).name == RoadBlock.name){
+			if(sb2.block.name == RoadBlock.name){
 				sb2.block = CanyonBlock;
 				sh.GetShadowBlock(sh.Width-1, y).block = CanyonBlock;
 			}
@@ -617,7 +617,7 @@ public class MazeGen_DesertGenerator : LevelGenerator {
 		
 		for(int x =1; x < sh.Width-2; x++){
 			ShadowBlock sb = sh.GetShadowBlock(x, 0);
-			if(((Block)sb.block).name == RoadBlock.name){
+			if(sb.block.name == RoadBlock.name){
 				possibleStartPoints.Add(sb);
 			}
 		}
