@@ -63,7 +63,7 @@ public class MazeGen_CityGenerator : LevelGenerator
 			// The run length comes from rand.Range with maxBuildingWidth - 1 as the upper bound,
 			// so a run is never the full maxBuildingWidth unless Range includes its upper end.
 			// With the defaults, runs are 2 to 4 cells long.
-			int numFalseSequenceL = (int)rand.Range(minBuildingWidth, maxBuildingWidth - 1);
+			int numFalseSequenceL = rand.Range(minBuildingWidth, maxBuildingWidth - 1);
 			for (int i = 0; i < numFalseSequenceL; ++i)
 			{
 				verticalSequence.Add(true);
@@ -81,7 +81,7 @@ public class MazeGen_CityGenerator : LevelGenerator
 
 		while (horizontalSequence.Count < minCityLength)
 		{
-			int numFalseSequenceL = (int)rand.Range(minBuildingWidth, maxBuildingWidth - 1);
+			int numFalseSequenceL = rand.Range(minBuildingWidth, maxBuildingWidth - 1);
 			for (int i = 0; i < numFalseSequenceL; ++i)
 			{
 				horizontalSequence.Add(true);
@@ -206,7 +206,7 @@ public class MazeGen_CityGenerator : LevelGenerator
 			// A single index draws from 0 to Count - 1. The same pattern is used for every random
 			// pick below, so whether the last element can be chosen depends on Range including its
 			// upper end.
-			int buildingIndex = (int)rand.Range(0, availableBuildings.Count - 1);
+			int buildingIndex = rand.Range(0, availableBuildings.Count - 1);
 			b = availableBuildings[buildingIndex];
 
 			if (b == null || b.BlockCount == 0)
@@ -286,7 +286,7 @@ public class MazeGen_CityGenerator : LevelGenerator
 				continue;
 			}
 
-			string decision = decisions[(int)rand.Range(0, decisions.Count - 1)];
+			string decision = decisions[rand.Range(0, decisions.Count - 1)];
 
 			numberOfMerges++;
 			if (decision == "north")
@@ -375,7 +375,7 @@ public class MazeGen_CityGenerator : LevelGenerator
 
 		//Take a random, but useable, start point
 		//Make sure that this block is not already a blockedroadblock, and if it is make it a road
-		int i = (int)rand.Range(0, possibleStartPoints.Count - 1);
+		int i = rand.Range(0, possibleStartPoints.Count - 1);
 		StartSB = possibleStartPoints[i];
 
 		// If the cell inward from the gate is a roadblock, the cell beyond it is turned into road.
@@ -529,7 +529,7 @@ public class MazeGen_CityGenerator : LevelGenerator
 					}
 					else
 					{
-						int splitHeight = splitHeights[(int)rand.Range(0, splitHeights.Count - 1)];
+						int splitHeight = splitHeights[rand.Range(0, splitHeights.Count - 1)];
 						for (int x = bp.lowerBounds.x; x <= bp.upperBounds.x; ++x)
 						{
 							roadPool.Add(x, splitHeight);
@@ -553,7 +553,7 @@ public class MazeGen_CityGenerator : LevelGenerator
 							//Now that we have all of the valid road gaps, pick one and make it a roadblock
 							if (goodCells.Count > 0)
 							{
-								int cellIndex = (int)rand.Range(0, goodCells.Count - 1);
+								int cellIndex = rand.Range(0, goodCells.Count - 1);
 								roadblockPool.Add(goodCells[cellIndex].x, goodCells[cellIndex].y);
 								// Clears the cell just west of the roadblock, which BlockCheckWest
 								// confirmed is road on the split line.
@@ -625,7 +625,7 @@ public class MazeGen_CityGenerator : LevelGenerator
 					}
 					else
 					{
-						int splitWidth = splitWidths[(int)rand.Range(0, splitWidths.Count - 1)];
+						int splitWidth = splitWidths[rand.Range(0, splitWidths.Count - 1)];
 						for (int y = bp.lowerBounds.y; y <= bp.upperBounds.y; ++y)
 						{
 							roadPool.Add(splitWidth, y);
@@ -649,7 +649,7 @@ public class MazeGen_CityGenerator : LevelGenerator
 							//Now that we have all of the valid road gaps, pick one and make it a roadblock
 							if (goodCells.Count > 0)
 							{
-								int cellIndex = (int)rand.Range(0, goodCells.Count - 1);
+								int cellIndex = rand.Range(0, goodCells.Count - 1);
 								roadblockPool.Add(goodCells[cellIndex].x, goodCells[cellIndex].y);
 								// Clears the cell just north of the roadblock, which
 								// BlockCheckNorth confirmed is road on the split column.
@@ -833,7 +833,7 @@ public class MazeGen_CityGenerator : LevelGenerator
 			// gate's pool, gets a random building type.
 			if (bp.blockType.name != RoadBlock.name && bp.blockType.name != BlockedRoadBlock.name)
 			{
-				int i = (int)rand.Range(0, bCount - 1);
+				int i = rand.Range(0, bCount - 1);
 				bp.PushBlockType(CityBlocks[i]);
 			}
 		}

@@ -113,7 +113,7 @@ public class MazeGen_DesertGenerator : LevelGenerator {
 		while(verticalSequence.Count < minCityWidth){
 			// With minBuildingWidth 2 and maxBuildingWidth 5 the range passed is 2..4, so each
 			// canyon run adds that many true entries before an optional road.
-			int count = (int)rand.Range(minBuildingWidth, maxBuildingWidth-1);
+			int count = rand.Range(minBuildingWidth, maxBuildingWidth-1);
 			for(int i=0; i<count; i++){
 				verticalSequence.Add(true);
 			}
@@ -126,7 +126,7 @@ public class MazeGen_DesertGenerator : LevelGenerator {
 		
 		List<bool> horizontalSequence = new List<bool>();
 		while(horizontalSequence.Count < minCityLength){
-			int count = (int)rand.Range(minBuildingWidth, maxBuildingWidth-1);
+			int count = rand.Range(minBuildingWidth, maxBuildingWidth-1);
 			for(int i=0; i<count; i++){
 				horizontalSequence.Add(true);
 			}	
@@ -218,7 +218,7 @@ public class MazeGen_DesertGenerator : LevelGenerator {
 		
 			BlockPool pool = null;
 			
-			int buildingIndex = (int)rand.Range(0, availableBuildings.Count-1);
+			int buildingIndex = rand.Range(0, availableBuildings.Count-1);
 			pool = availableBuildings[buildingIndex];
 			
 			if(pool == null || pool.BlockCount == 0){
@@ -300,7 +300,7 @@ public class MazeGen_DesertGenerator : LevelGenerator {
 					
 				} else {
 				
-					string decision = decisions[(int)rand.Range(0, decisions.Count-1)];
+					string decision = decisions[rand.Range(0, decisions.Count-1)];
 					
 					numberOfMerges++;
 					
@@ -436,7 +436,7 @@ public class MazeGen_DesertGenerator : LevelGenerator {
 						
 					} else {
 					
-						int splitHeight = splitHeights[(int)rand.Range(0, splitHeights.Count-1)];
+						int splitHeight = splitHeights[rand.Range(0, splitHeights.Count-1)];
 						
 						for(int x = (bp.lowerBounds.x); x <= (bp.upperBounds.x) ; x++){
 							roadPool.Add(x, splitHeight);
@@ -494,7 +494,7 @@ public class MazeGen_DesertGenerator : LevelGenerator {
 						
 					} else {
 					
-						int splitWidth = splitWidths[(int)rand.Range(0, splitWidths.Count-1)];
+						int splitWidth = splitWidths[rand.Range(0, splitWidths.Count-1)];
 						
 						for(int y = (bp.lowerBounds.y); y <= (bp.upperBounds.y) ; y++){
 							roadPool.Add(splitWidth, y);
@@ -622,7 +622,7 @@ public class MazeGen_DesertGenerator : LevelGenerator {
 			}
 		}
 		
-		int i = ((int)rand.Range(0, possibleStartPoints.Count-1));
+		int i = rand.Range(0, possibleStartPoints.Count-1);
 		
 		StartSB = possibleStartPoints[i];
 		

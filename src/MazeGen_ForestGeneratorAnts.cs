@@ -234,7 +234,7 @@ public class MazeGen_ForestGeneratorAnts : LevelGenerator{
 	}
 
 	IEnumerator GenerateMaze(){
-		int startX=(int)rand.Range(1,mapWidth-2);
+		int startX=rand.Range(1,mapWidth-2);
 		StartSB=sh.GetShadowBlock(startX,0);
 		
 		
@@ -459,7 +459,7 @@ public class MazeGen_ForestGeneratorAnts : LevelGenerator{
 				return true;
 			}
 			else{
-				int rand_n=(int)rand.Range(0,store.Count-1);
+				int rand_n=rand.Range(0,store.Count-1);
 				targetBlock=store[rand_n];
 				store.RemoveAt(rand_n);
 				
@@ -473,7 +473,7 @@ public class MazeGen_ForestGeneratorAnts : LevelGenerator{
 			float store_size=Mathf.Pow(store.Count,0.33333334f);
 			int diff=(int)(25f*store_size);
 			Debug.Log(store_size+" -- "+diff);
-			int rand_n=(int)rand.Range(store.Count-diff,store.Count-1);
+			int rand_n=rand.Range(store.Count-diff,store.Count-1);
 			targetBlock=store[rand_n];
 			store.RemoveAt(rand_n);
 				
