@@ -380,10 +380,10 @@ public class MazeGen_ForestGenerator : LevelGenerator{
 		}
 		else{
 			//just pick a random block between the last n where n=25 times the cube root of store count.
-			float store_size=Mathf.Pow(store.Count,0.33333334f);
-			int diff=(int)(25f*store_size);
-			Debug.Log(store_size+" -- "+diff);
-			int rand_n=rand.Range(store.Count-diff,store.Count-1);
+			float cubeRoot=Mathf.Pow(store.Count,0.33333334f);
+			int window=(int)(25f*cubeRoot);
+			Debug.Log(cubeRoot+" -- "+window);
+			int rand_n=rand.Range(store.Count-window,store.Count-1);
 			targetBlock=store[rand_n];
 			store.RemoveAt(rand_n);
 				

@@ -115,12 +115,12 @@ public class MazeGen_PrototypeB : MonoBehaviour
 			// For large stores the draw is limited to the newest entries: a window of 25 times the
 			// cube root of the count, e.g. 1000 entries gives 25*10 = 250, so digging favours
 			// recent frontier.
-			float num = Mathf.Pow((float)store.Count, 0.33333334f);
-			int val = (int)(25 * num);
+			float cubeRoot = Mathf.Pow((float)store.Count, 0.33333334f);
+			int window = (int)(25 * cubeRoot);
 			
-			Debug.Log(num + " -- " + val);
+			Debug.Log(cubeRoot + " -- " + window);
 			
-			int drawIndex = UnityEngine.Random.Range(store.Count-val, store.Count);
+			int drawIndex = UnityEngine.Random.Range(store.Count-window, store.Count);
 			
 			targetBlock = store[drawIndex];
 			store.RemoveAt(drawIndex);
