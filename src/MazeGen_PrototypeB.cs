@@ -115,7 +115,7 @@ public class MazeGen_PrototypeB : MonoBehaviour
 			// For large stores the draw is limited to the newest entries: a window of 25 times the
 			// cube root of the count, e.g. 1000 entries gives 25*10 = 250, so digging favours
 			// recent frontier.
-			float cubeRoot = Mathf.Pow((float)store.Count, 0.33333334f);
+			float cubeRoot = Mathf.Pow(store.Count, 0.33333334f);
 			int window = (int)(25 * cubeRoot);
 			
 			Debug.Log(cubeRoot + " -- " + window);
@@ -233,11 +233,11 @@ public class MazeGen_PrototypeB : MonoBehaviour
 		UnityEngine.Random.seed = mapNumber;
 		InitializeStore();
 		
-		int centerX = (int)(mapWidth/2);
-		int centerY = (int)(mapLength/2);
+		int centerX = mapWidth/2;
+		int centerY = mapLength/2;
 		// Loops use < on both ends, so the chamber is 2*half cells wide: size 3 digs a 2x2 area,
 		// size 1 digs nothing and leaves the store empty.
-		int halfChamberSize = (int)(CentralChamberSize/2);
+		int halfChamberSize = CentralChamberSize/2;
 		
 		for(int x=(centerX - halfChamberSize); x < (centerX+halfChamberSize); x++)
 		{
