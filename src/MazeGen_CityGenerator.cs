@@ -63,8 +63,8 @@ public class MazeGen_CityGenerator : LevelGenerator
 			// The run length comes from rand.Range with maxBuildingWidth - 1 as the upper bound,
 			// so a run is never the full maxBuildingWidth unless Range includes its upper end.
 			// With the defaults, runs are 2 to 4 cells long.
-			int numFalseSequenceL = rand.Range(minBuildingWidth, maxBuildingWidth - 1);
-			for (int i = 0; i < numFalseSequenceL; ++i)
+			int buildingRunLength = rand.Range(minBuildingWidth, maxBuildingWidth - 1);
+			for (int i = 0; i < buildingRunLength; ++i)
 			{
 				verticalSequence.Add(true);
 			}
@@ -81,8 +81,8 @@ public class MazeGen_CityGenerator : LevelGenerator
 
 		while (horizontalSequence.Count < minCityLength)
 		{
-			int numFalseSequenceL = rand.Range(minBuildingWidth, maxBuildingWidth - 1);
-			for (int i = 0; i < numFalseSequenceL; ++i)
+			int buildingRunLength = rand.Range(minBuildingWidth, maxBuildingWidth - 1);
+			for (int i = 0; i < buildingRunLength; ++i)
 			{
 				horizontalSequence.Add(true);
 			}
