@@ -325,13 +325,13 @@ public class ShadowMap
 	{
 		List<ShadowBlock> column = new List<ShadowBlock>();
 		
-		List<ShadowBlock> shadowColum = shadowBlocks[x];
+		List<ShadowBlock> shadowColumn = shadowBlocks[x];
 		
 		for(int yy=0; yy < this.Length; yy++)
 		{
-			ShadowBlock sb = new ShadowBlock(shadowColum[yy].block);
+			ShadowBlock sb = new ShadowBlock(shadowColumn[yy].block);
 			sb.cell = new Cell2D(x,yy);
-			sb.pool = shadowColum[yy].pool;
+			sb.pool = shadowColumn[yy].pool;
 			column.Add(sb);
 		}
 		
@@ -341,9 +341,9 @@ public class ShadowMap
 		{
 			// The original column now sits at x+1 while x belongs to the copy, so this adds the
 			// copies to the originals' pools.
-			if(shadowColum[y].pool != null)
+			if(shadowColumn[y].pool != null)
 			{
-				shadowColum[y].pool.Add(x,y);
+				shadowColumn[y].pool.Add(x,y);
 			}
 		}
 		
