@@ -159,7 +159,7 @@ public class BlockPool
 	/// </summary>
 	public void Add(ShadowBlock b)
 	{
-		if(b.pool != null && (object)b.pool != (object)this)
+		if(b.pool != null && b.pool != this)
 		{
 			b.pool.Remove(b);
 		}
