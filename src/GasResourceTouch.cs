@@ -87,11 +87,11 @@ public class GasResourceTouch : MonoBehaviour
 		{
 			if (GateKeeperPack == null)
 			{
-				GateKeeperPack = (GateKeeperPack)FindObjectOfType<GateKeeperPack>();
+				GateKeeperPack = FindObjectOfType<GateKeeperPack>();
 			}
 			if (MechanicTruck == null)
 			{
-				MechanicTruck = (MechanicTruck)FindObjectOfType<MechanicTruck>();
+				MechanicTruck = FindObjectOfType<MechanicTruck>();
 			}
 			if (GateKeeperPack.dialogState == DialogState.Open || MechanicTruck.dialogState == DialogState.Open)
 			{

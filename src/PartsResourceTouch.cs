@@ -80,11 +80,11 @@ public class PartsResourceTouch : MonoBehaviour
 		{
 			if (GateKeeperPack == null)
 			{
-				GateKeeperPack = (GateKeeperPack)FindObjectOfType<GateKeeperPack>();
+				GateKeeperPack = FindObjectOfType<GateKeeperPack>();
 			}
 			if (MechanicTruck == null)
 			{
-				MechanicTruck = (MechanicTruck)FindObjectOfType<MechanicTruck>();
+				MechanicTruck = FindObjectOfType<MechanicTruck>();
 			}
 			if (GateKeeperPack.dialogState == DialogState.Open || MechanicTruck.dialogState == DialogState.Open)
 			{	
