@@ -88,8 +88,8 @@ public class ObstacleSpawner : MonoBehaviour
         collider.enabled = false;
         // The upper bound of Range is exclusive, so max 3 times reduction 1 gives 1 or 2 zombies.
         // If the product is 1 or less, this always gives 1.
-        int num = UnityEngine.Random.Range(1, (int)(MaxZombieSpawnCount * HalfwaySpawnReduction));
-        for (int i = 0; i < num; i++)
+        int zombieCount = UnityEngine.Random.Range(1, (int)(MaxZombieSpawnCount * HalfwaySpawnReduction));
+        for (int i = 0; i < zombieCount; i++)
         {
             // Places zombies randomly inside the box b, scaled by 0.5 so they stay within its
             // extents, just above the road.
@@ -107,10 +107,10 @@ public class ObstacleSpawner : MonoBehaviour
     {
         collider.enabled = true;
         int prefabToSpawn = UnityEngine.Random.Range(0, ObstaclePrefabs.Count);
-        GameObject prefab = (GameObject)Instantiate(ObstaclePrefabs[prefabToSpawn]);
-        prefab.transform.parent = transform;
-        prefab.transform.localPosition = new Vector3(0, .01f, 0); //low y position all the time to prevent reflection issues
-        prefab.transform.localRotation = Quaternion.Euler(0, UnityEngine.Random.Range(-MaxRotationY, MaxRotationY), 0);
+        GameObject obstacle = (GameObject)Instantiate(ObstaclePrefabs[prefabToSpawn]);
+        obstacle.transform.parent = transform;
+        obstacle.transform.localPosition = new Vector3(0, .01f, 0); //low y position all the time to prevent reflection issues
+        obstacle.transform.localRotation = Quaternion.Euler(0, UnityEngine.Random.Range(-MaxRotationY, MaxRotationY), 0);
     }
 
     void OnCollisionEnter(Collision col)
