@@ -30,10 +30,10 @@ public class ObstacleSpawnerGroup : MonoBehaviour {
 
         // The upper bound is exclusive, so the count is 0 to MaxSpawnCount-1 and never exceeds the
         // number of children.
-        int num = UnityEngine.Random.Range(0, MaxSpawnCount);
-        if (num > children.Count)
-            num = children.Count;
-        for (int i = 0; i < num; i++)
+        int spawnCount = UnityEngine.Random.Range(0, MaxSpawnCount);
+        if (spawnCount > children.Count)
+            spawnCount = children.Count;
+        for (int i = 0; i < spawnCount; i++)
         {
             children.TakeRandom().Spawn();
         }
