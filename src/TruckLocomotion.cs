@@ -214,8 +214,8 @@ public class TruckLocomotion : MonoBehaviour, IPausable {
 		} else if(collision.collider.tag == "DrivingObstacle") {
 			if(verbose) Debug.Log("Car hit a Driving Obstacle: "+collision.gameObject.name);
 			if(verbose) Debug.Log("relativeVelocityMagnitude; "+collision.relativeVelocity.magnitude);
-			Transform obj = collision.transform;			
-			Vector3 objectPointOfImpact = new Vector3(obj.position.x, 0f, collision.collider.bounds.min.z);
+			Transform obstacle = collision.transform;			
+			Vector3 objectPointOfImpact = new Vector3(obstacle.position.x, 0f, collision.collider.bounds.min.z);
 			Vector3 carPointOfImpact = new Vector3(transform.position.x, 0f, collider.bounds.max.z);
 			float impactDist = Mathf.Abs(objectPointOfImpact.z - carPointOfImpact.z);
 			float impactAngle = Vector3.Angle(Vector3.forward, objectPointOfImpact - carPointOfImpact);
