@@ -421,7 +421,7 @@ public class DrivingLevelGenerator : LevelGenerator
 
         lastExitPosition = RoadRail.NextSegmentPosition;
         DrivingLevelPiece lastPiece = ExitSegment.EndPieces.Random<DrivingLevelPiece>();
-        DrivingLevelPiece final = RoadRail.SpawnPiece(lastPiece, lastExitPosition);
+        RoadRail.SpawnPiece(lastPiece, lastExitPosition);
 		
 		if(state != State.City)
 		{
