@@ -387,7 +387,7 @@ public class DrivingLevelGenerator : LevelGenerator
 		
 		DrivingLevelPiece prePiece = ExitSegment.StartPieces.Random<DrivingLevelPiece>();
 		
-		DrivingLevelPiece hereToRoad = RoadRail.SpawnPiece(prePiece, lastExitPosition);
+		DrivingLevelPiece exitStartPiece = RoadRail.SpawnPiece(prePiece, lastExitPosition);
 		if(state != State.City)
 		{
 	        DrivingLevelPiece railPiece2 = LeftRail.AvailableSegments[0].Pieces.Random<DrivingLevelPiece>();
@@ -396,7 +396,7 @@ public class DrivingLevelGenerator : LevelGenerator
 		
 		// The exit's trigger leads to the camp exitCount steps past the current one. exitCount was
 		// incremented above, so the first exit is CampSite+1.
-		RightColliderDetection rcd = hereToRoad.GetComponentInChildren<RightColliderDetection>();
+		RightColliderDetection rcd = exitStartPiece.GetComponentInChildren<RightColliderDetection>();
 		rcd.CampNumber = PlayerInfo.CampSite + exitCount;
 
 
